@@ -1,0 +1,57 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Base for start-to-end vector animations; subclasses choose the property through vectorValue.
+/// </summary>
+public class VectorAction : ActionInterval
+{
+    protected Vector3 _start;
+    protected Vector3 _offset;
+
+    public VectorAction(float duration, Vector3 endRotate)
+        : base(duration)
+    {
+        // Holds the absolute end value until start, when it becomes the offset from the start
+        // value.
+        _offset = endRotate;
+    }
+
+    public override void dealloc()
+    {
+        base.dealloc();
+    }
+
+    public override void startWithTarget(GameObject target)
+    {
+        base.startWithTarget(target);
+
+        _start = vectorValue;
+
+        _offset = _offset - _start;
+
+        // Only a zero duration, stored as float.MinValue, reaches the immediate update.
+        if (_duration > Single.MinValue)
+        {
+            return;
+        }
+        updateImmediatly();
+    }
+
+    public override void update(float time)
+    {
+        updateVector(time);
+        base.update(time);
+    }
+
+    protected virtual void updateVector(float time)
+    {
+        vectorValue = _start + VectorUtils.scaleVector(_offset, time);
+    }
+
+    protected virtual Vector3 vectorValue
+    {
+        get { return Vector3.zero; }
+        set { }
+    }
+}
