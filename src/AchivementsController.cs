@@ -23,7 +23,7 @@ public class AchivementsController : IDealloc {
         _achivements = null;
     }
 
-    public event Action onKillAllZombiesInRingAction;
+    public event System.Action onKillAllZombiesInRingAction;
 
     public event Action<int> onGameStartedAction;
 
@@ -33,15 +33,15 @@ public class AchivementsController : IDealloc {
 
     public event Action<int> onAttackAction;
 
-    public event Action onMissAction;
+    public event System.Action onMissAction;
 
-    public event Action onDamageWrestler;
+    public event System.Action onDamageWrestler;
 
     public event Action<int> onKilledZombie;
 
     public event Action<Vector2> onUnsuccessfulMiniGame;
 
-    public event Action onSuccessefulMiniGame;
+    public event System.Action onSuccessefulMiniGame;
 
     #region Public methods
 

@@ -141,6 +141,8 @@ public class GameFactory : IDealloc
         }
     }
 
+    public enum GraphicsQuality { Low = 256, Middle = 512, High = 1024 }
+
     public static GraphicsQuality graphicsQuality
     {
         get

@@ -10,7 +10,7 @@ public class SendMessageAction : Action
     private string _message;
     private object[] _messageParams;
 
-    public SendMessageAction(object delegateMessage, string message, object[] messageParams = null)
+    public SendMessageAction(object delegateMessage, string message, params object[] messageParams)
     {
         _delegate = delegateMessage;
         _message = message;

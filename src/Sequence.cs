@@ -10,7 +10,7 @@ public class Sequence : Action
     /// <summary>
     /// Copies the array, so later changes to the array do not reach the sequence.
     /// </summary>
-    public Sequence(Action[] actions)
+    public Sequence(params Action[] actions)
     {
         _actions = new List<Action>();
         foreach (Action action in actions)

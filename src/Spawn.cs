@@ -3,7 +3,7 @@
 /// </summary>
 public class Spawn : Sequence
 {
-    public Spawn(Action[] actions)
+    public Spawn(params Action[] actions)
         : base(actions)
     {
 

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that releases its references by hand before it is dropped.
+/// </summary>
+public interface IDealloc
+{
+    void dealloc();
+}

@@ -1,0 +1,19 @@
+// Stand-in for Unity's Behaviour: a component that can be enabled and disabled.
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (this is MonoBehaviour mb) Engine.Refresh(mb);
+            }
+        }
+    }
+}
