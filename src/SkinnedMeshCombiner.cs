@@ -54,6 +54,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
             vertexLength[i] = ci.mesh.vertexCount;
             ci.transform = smr.transform.localToWorldMatrix;
             ciList.Add( ci );
+            smr.enabled = false;
         }
         
         var bindPoseList = new List<Matrix4x4>();

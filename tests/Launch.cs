@@ -21,6 +21,7 @@ public static class Launch
     public static GameHost game(string prefsFolder = null, string scene = "Splash", int width = 1280, int height = 800)
     {
         typeof(GameFacade).GetField("_globalValues", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(ResolutionSelector).GetField("isChoice", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         EtceteraAndroid.currentAlert = null;
         TwitterAndroid.logout();
         printed = new StringWriter();
@@ -39,6 +40,17 @@ public static class Launch
         host.wait(3);
         host.click(button);
         host.wait(3);
+        return host;
+    }
+
+    /// <summary>
+    /// From the menu through character select into a match with wrestler 0, past the scene's intro.
+    /// </summary>
+    public static GameHost match(string prefsFolder = null)
+    {
+        GameHost host = fromMenu("btnPlay", prefsFolder);
+        host.click("btnPlay");
+        host.wait(4);
         return host;
     }
 }

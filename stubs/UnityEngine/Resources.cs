@@ -15,10 +15,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            string key = path + "|" + type;
-            if (_cache.TryGetValue(key, out Object cached) && cached != null) return cached;
+            if (_cache.TryGetValue(path, out Object cached) && cached != null && (type == null || type.IsInstanceOfType(cached))) return cached;
             Object asset = Make(path, type);
-            if (asset != null) _cache[key] = asset;
+            if (asset != null) _cache[path] = asset;
             return asset;
         }
 
@@ -30,7 +29,7 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (File.Exists(file) && (type == null || type == typeof(TextAsset)))
                 return new TextAsset { name = name, text = File.ReadAllText(file) };
-            type = type ?? (path.StartsWith("sounds/") ? typeof(AudioClip)
+            type = type ?? (path.StartsWith("sounds/", StringComparison.OrdinalIgnoreCase) ? typeof(AudioClip)
                 : path.StartsWith("materials/") ? typeof(Material)
                 : path.StartsWith("shaders/") ? typeof(Shader)
                 : typeof(Texture2D));
