@@ -81,9 +81,9 @@ public class GameHost
         Input.SetMouse(point, true);
         frames(1);
         Input.SetTouches(new Touch[] { touch(point, Vector2.zero, TouchPhase.Ended) });
+        Input.SetMouse(point, false);
         frames(1);
         Input.SetTouches(new Touch[0]);
-        Input.SetMouse(point, false);
         frames(1);
     }
 
@@ -102,9 +102,9 @@ public class GameHost
             frames(1);
         }
         Input.SetTouches(new Touch[] { touch(to, Vector2.zero, TouchPhase.Ended) });
+        Input.SetMouse(to, false);
         frames(1);
         Input.SetTouches(new Touch[0]);
-        Input.SetMouse(to, false);
         frames(1);
     }
 

@@ -35,6 +35,11 @@ public class ChangeStatusAction : Action
         }
         _isChanged = true;
         _unit.status = _status;
+        // Back to idle is back on the ground: a jump or a throw ends here.
+        if (UnitStatus.kIdle == _status)
+        {
+            _unit.isFlying = false;
+        }
     }
 
     public override bool isDone()
