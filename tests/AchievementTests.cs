@@ -68,6 +68,7 @@ public class AchievementTests
     {
         GameFacade.instance.model.time = second - 0.5f;
         host.wait(1.5f);
+        Assert.True(GameFacade.instance.model.time > second);
     }
 
     [Fact]

@@ -1,46 +1,155 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-public class MiniGameTests
+/// <summary>
+/// The swipe round: after enough kills the match shows four arrows, then takes the player's swipes.
+/// </summary>
+public class MiniGameTests : IDisposable
 {
-    private readonly ITestOutputHelper _output;
+    private static readonly Vector2 kCenter = new Vector2(640, 400);
 
-    public MiniGameTests(ITestOutputHelper output)
+    private readonly List<AudioSource> _sounds = new List<AudioSource>();
+
+    public void Dispose()
     {
-        _output = output;
+        Engine.beforeUpdate -= collectSounds;
+    }
+
+    /// <summary>
+    /// Each sound the game plays gets a fresh source on the sound controller, removed once it ends.
+    /// </summary>
+    private void collectSounds()
+    {
+        foreach (AudioSource source in GameFacade.soundController.GetComponents<AudioSource>())
+        {
+            if (null != source.clip && source.clip.name.StartsWith("minigame_") && !_sounds.Contains(source))
+            {
+                _sounds.Add(source);
+            }
+        }
+    }
+
+    private int played(string name)
+    {
+        return _sounds.Count(source => source.clip.name == name);
+    }
+
+    private static GameModel model
+    {
+        get { return GameFacade.instance.model; }
+    }
+
+    /// <summary>
+    /// From a match where the wrestler has taken a hit, strikes zombies with the infighting attack
+    /// until the round starts; the sounds played from then on are collected.
+    /// </summary>
+    private GameHost startRound()
+    {
+        GameHost host = Launch.match(Launch.newPrefsFolder());
+        host.click("btnSkipTutorial");
+        for (int i = 0; i < 60 && model.player.lives == model.playerMaxLives; i++)
+        {
+            host.wait(0.5f);
+        }
+        for (int i = 0; i < 600 && null == host.find("wrestlerMiniGame(Clone)"); i++)
+        {
+            UnitProxy zombie = model.units.Where(u => !u.isPlayer && !u.isOutOfRing && !u.isDied)
+                .OrderBy(u => Vector3.Distance(u.position, model.player.position)).FirstOrDefault();
+            if (null == zombie || model.player.isBusy || model.player.attacks[1].respawnFactor < 1)
+            {
+                host.frames(3);
+                continue;
+            }
+            if (model.player.selectedAttackIndex != 1)
+            {
+                host.click("btnAttack2");
+            }
+            host.tap(host.screenPointOf(zombie.transform.gameObject));
+            host.wait(0.5f);
+        }
+        Engine.beforeUpdate += collectSounds;
+        return host;
+    }
+
+    /// <summary>
+    /// The directions shown, in order, as screen drags: an arrow turned 270 points right, 90 left,
+    /// 180 down and 0 up.
+    /// </summary>
+    private static List<Vector2> shownDirections(GameHost host)
+    {
+        List<Vector2> directions = new List<Vector2>();
+        foreach (GameObject arrow in Engine.liveObjects.Where(o => o.name == "miniGameArrow(Clone)"))
+        {
+            Quaternion turn = Quaternion.Euler(0, 0, arrow.transform.eulerAngles.z);
+            Vector3 direction = turn * Vector3.up;
+            directions.Add(new Vector2(Mathf.Round(direction.x), Mathf.Round(direction.y)) * 200);
+        }
+        GameObject listen = host.find("lblMiniGameListen(Clone)");
+        for (int i = 0; i < 300 && listen.GetComponent<tk2dBaseSprite>().color.a < 1; i++)
+        {
+            host.frames(1);
+        }
+        host.frames(2);
+        return directions;
+    }
+
+    private static void waitForTheEndOfTheRound(GameHost host)
+    {
+        for (int i = 0; i < 300 && null != host.find("wrestlerMiniGame(Clone)"); i++)
+        {
+            host.frames(1);
+        }
     }
 
     [Fact]
-    public void explore()
+    public void swipingTheFourShownArrowsInOrderRestoresTheLivesAndTheMatchGoesOn()
     {
-        GameHost host = Launch.match();
-        host.click("btnSkipTutorial");
-        host.wait(2);
-        GameModel model = GameFacade.instance.model;
-        for (int i = 0; i < 60 && null == host.find("wrestlerMiniGame(Clone)"); i++)
+        GameHost host = startRound();
+        Assert.Equal(0.2f, GameFacade.soundController.musicVolume);
+        Assert.True(GameFacade.instance.view.camEffects.camera.depth > GameFacade.instance.view.camHud.camera.depth);
+
+        List<Vector2> directions = shownDirections(host);
+        int livesBefore = model.player.lives;
+        foreach (Vector2 direction in directions)
         {
-            if (model.player.selectedAttackIndex != 1) host.click("btnAttack2");
-            UnitProxy target = model.units.Where(u => u.isZombie && !u.isOutOfRing && !u.isDied)
-                .OrderBy(u => Vector3.Distance(u.position, model.player.position)).FirstOrDefault();
-            if (null != target) host.tap(host.screenPointOf(target.transform.gameObject));
-            host.wait(1);
-            _output.WriteLine(i + ": died " + model.countDiedZombies + " byMini " + model.countDiedZombiesByMiniGame + " lives " + model.player.lives + " busy " + model.isBusy + " cam " + Camera.main.orthographicSize + " sel " + model.player.selectedAttackIndex + " target " + (target == null ? "-" : target.position.ToString()));
+            host.drag(kCenter, kCenter + direction);
         }
-        var arrows = Engine.liveObjects.Where(o => o.name == "miniGameArrow(Clone)").Select(o => o.transform.eulerAngles.z).ToList();
-        _output.WriteLine("arrows " + string.Join(",", arrows));
-        host.wait(6);
-        _output.WriteLine(host.screen());
-        foreach (float z in arrows)
-        {
-            Vector2 to = Mathf.Approximately(z, 270) ? new Vector2(840, 400) : Mathf.Approximately(z, 90) ? new Vector2(440, 400) : Mathf.Approximately(z, 180) ? new Vector2(640, 200) : new Vector2(640, 600);
-            host.drag(new Vector2(640, 400), to);
-            _output.WriteLine("lives " + model.player.lives + " max " + model.playerMaxLives);
-        }
-        host.wait(3);
-        _output.WriteLine("after: lives " + model.player.lives + " max " + model.playerMaxLives + " mini " + (host.find("wrestlerMiniGame(Clone)") != null) + " cam " + Camera.main.orthographicSize + " byMini " + model.countDiedZombiesByMiniGame);
-        _output.WriteLine(host.screen());
-        _output.WriteLine(string.Join("\n", Launch.printed.ToString().Split('\n').Where(l => l.StartsWith("["))));
+        waitForTheEndOfTheRound(host);
+
+        Assert.Equal(4, directions.Distinct().Count());
+        Assert.Equal(4, played("minigame_arrow"));
+        Assert.Equal(1, played("minigame_win"));
+        Assert.Equal(0, played("minigame_fail"));
+        Assert.True(livesBefore < model.playerMaxLives);
+        Assert.Equal(model.playerMaxLives, model.player.lives);
+        Assert.Null(host.find("wrestlerMiniGame(Clone)"));
+        Assert.NotNull(host.find("wrestlerModel"));
+        Assert.Equal(0.5f, GameFacade.soundController.musicVolume);
+        Assert.Equal(0, model.countDiedZombiesByMiniGame);
+        float time = model.time;
+        host.wait(1);
+        Assert.True(model.time > time);
+        Assert.DoesNotContain("[exception]", Launch.printed.ToString());
+    }
+
+    [Fact]
+    public void aWrongSwipeFailsTheRoundAndTheLivesStayAsTheyWere()
+    {
+        GameHost host = startRound();
+
+        Vector2 first = shownDirections(host)[0];
+        int livesBefore = model.player.lives;
+        host.drag(kCenter, kCenter + new Vector2(first.y, -first.x));
+        waitForTheEndOfTheRound(host);
+
+        Assert.Equal(1, played("minigame_fail"));
+        Assert.Equal(0, played("minigame_win"));
+        Assert.True(livesBefore < model.playerMaxLives);
+        Assert.Equal(livesBefore, model.player.lives);
+        Assert.Null(host.find("wrestlerMiniGame(Clone)"));
+        Assert.Equal(0.5f, GameFacade.soundController.musicVolume);
     }
 }
