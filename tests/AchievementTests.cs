@@ -20,27 +20,6 @@ public class AchievementTests
     }
 
     /// <summary>
-    /// Notes, after each frame's updates, the sounds the sound controller holds.
-    /// </summary>
-    private class SoundLog : MonoBehaviour
-    {
-        public List<string> heard = new List<string>();
-
-        private void LateUpdate()
-        {
-            heard.AddRange(GetComponents<AudioSource>().Where(s => null != s.clip).Select(s => s.clip.name));
-        }
-    }
-
-    private static GameHost matchPastTutorial(string prefsFolder = null)
-    {
-        GameHost host = Launch.match(prefsFolder);
-        host.click("btnSkipTutorial");
-        host.wait(1);
-        return host;
-    }
-
-    /// <summary>
     /// Kills every living zombie through the game, a second at a time, until the match counts the
     /// given number of kills; then lets the mini-game those kills bring run out.
     /// </summary>
@@ -75,14 +54,13 @@ public class AchievementTests
     public void aMissShowsTheToastIsSavedAndIsListedEarnedWithItsDescription()
     {
         string prefs = Launch.newPrefsFolder();
-        GameHost host = matchPastTutorial(prefs);
-        SoundLog sounds = GameFacade.soundController.gameObject.AddComponent<SoundLog>();
+        GameHost host = Launch.matchPastTutorial(prefs);
         host.click("btnAttack2");
         host.tap(host.screenPointOf(host.find("ringFloor")));
         host.frames(5);
 
         Assert.Equal(new[] { "Air Shot" }, toasts(host));
-        Assert.Contains(sounds.heard, s => s.EndsWith("achivements_show"));
+        Assert.Equal(1, Launch.heard("achivements_show"));
         BaseAchivement[] saved = (BaseAchivement[])Serializer.deserializeObjectFromString(PlayerPrefs.GetString("achivements"));
         Assert.Equal(new[] { "Air Shot" }, saved.Where(a => a.isClosed).Select(a => a.name));
         host.wait(4);
@@ -123,7 +101,7 @@ public class AchievementTests
     [Fact]
     public void timeRulesCloseWhenTheMatchClockReachesTheirSeconds()
     {
-        GameHost host = matchPastTutorial();
+        GameHost host = Launch.matchPastTutorial();
 
         playUntilSecond(host, 30);
         Assert.Equal(new[] { "Untouchable" }, toasts(host));
@@ -137,8 +115,8 @@ public class AchievementTests
     [Fact]
     public void cleanRingCountsOnlyTheKillsSinceTheLastAttack()
     {
-        GameHost host = matchPastTutorial();
-        host.wait(2);
+        GameHost host = Launch.matchPastTutorial();
+        host.wait(3);
         AchivementsController controller = GameFacade.instance.achivementsController;
         UnitProxy zombie = GameFacade.instance.model.units.First(u => u.isZombie);
 
@@ -161,7 +139,7 @@ public class AchievementTests
     public void tagTeamClosesOnceBothFreeWrestlersEnteredTheRing()
     {
         string prefs = Launch.newPrefsFolder();
-        GameHost host = matchPastTutorial(prefs);
+        GameHost host = Launch.matchPastTutorial(prefs);
         Assert.False(achivement("Tag Team").isClosed);
         host.wait(40);
         host.click("btnQuit");
@@ -181,7 +159,7 @@ public class AchievementTests
     [Fact]
     public void aHitClosesTheNoDamageRulesForTheMatchOnlyWhileKillsStillCount()
     {
-        GameHost host = matchPastTutorial();
+        GameHost host = Launch.matchPastTutorial();
         GameModel model = GameFacade.instance.model;
         for (int i = 0; i < 40 && model.player.lives == model.playerMaxLives; i++)
         {

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,35 +6,9 @@ using Xunit;
 /// <summary>
 /// The swipe round: after enough kills the match shows four arrows, then takes the player's swipes.
 /// </summary>
-public class MiniGameTests : IDisposable
+public class MiniGameTests
 {
     private static readonly Vector2 kCenter = new Vector2(640, 400);
-
-    private readonly List<AudioSource> _sounds = new List<AudioSource>();
-
-    public void Dispose()
-    {
-        Engine.beforeUpdate -= collectSounds;
-    }
-
-    /// <summary>
-    /// Each sound the game plays gets a fresh source on the sound controller, removed once it ends.
-    /// </summary>
-    private void collectSounds()
-    {
-        foreach (AudioSource source in GameFacade.soundController.GetComponents<AudioSource>())
-        {
-            if (null != source.clip && source.clip.name.StartsWith("minigame_") && !_sounds.Contains(source))
-            {
-                _sounds.Add(source);
-            }
-        }
-    }
-
-    private int played(string name)
-    {
-        return _sounds.Count(source => source.clip.name == name);
-    }
 
     private static GameModel model
     {
@@ -44,33 +17,16 @@ public class MiniGameTests : IDisposable
 
     /// <summary>
     /// From a match where the wrestler has taken a hit, strikes zombies with the infighting attack
-    /// until the round starts; the sounds played from then on are collected.
+    /// until the round starts.
     /// </summary>
-    private GameHost startRound()
+    private static GameHost startRound()
     {
-        GameHost host = Launch.match(Launch.newPrefsFolder());
-        host.click("btnSkipTutorial");
+        GameHost host = Launch.matchPastTutorial();
         for (int i = 0; i < 60 && model.player.lives == model.playerMaxLives; i++)
         {
             host.wait(0.5f);
         }
-        for (int i = 0; i < 600 && null == host.find("wrestlerMiniGame(Clone)"); i++)
-        {
-            UnitProxy zombie = model.units.Where(u => !u.isPlayer && !u.isOutOfRing && !u.isDied)
-                .OrderBy(u => Vector3.Distance(u.position, model.player.position)).FirstOrDefault();
-            if (null == zombie || model.player.isBusy || model.player.attacks[1].respawnFactor < 1)
-            {
-                host.frames(3);
-                continue;
-            }
-            if (model.player.selectedAttackIndex != 1)
-            {
-                host.click("btnAttack2");
-            }
-            host.tap(host.screenPointOf(zombie.transform.gameObject));
-            host.wait(0.5f);
-        }
-        Engine.beforeUpdate += collectSounds;
+        Launch.strikeUntil(host, 1, () => null != host.find("wrestlerMiniGame(Clone)"), 600);
         return host;
     }
 
@@ -120,9 +76,9 @@ public class MiniGameTests : IDisposable
         waitForTheEndOfTheRound(host);
 
         Assert.Equal(4, directions.Distinct().Count());
-        Assert.Equal(4, played("minigame_arrow"));
-        Assert.Equal(1, played("minigame_win"));
-        Assert.Equal(0, played("minigame_fail"));
+        Assert.Equal(4, Launch.heard("minigame_arrow"));
+        Assert.Equal(1, Launch.heard("minigame_win"));
+        Assert.Equal(0, Launch.heard("minigame_fail"));
         Assert.True(livesBefore < model.playerMaxLives);
         Assert.Equal(model.playerMaxLives, model.player.lives);
         Assert.Null(host.find("wrestlerMiniGame(Clone)"));
@@ -145,8 +101,8 @@ public class MiniGameTests : IDisposable
         host.drag(kCenter, kCenter + new Vector2(first.y, -first.x));
         waitForTheEndOfTheRound(host);
 
-        Assert.Equal(1, played("minigame_fail"));
-        Assert.Equal(0, played("minigame_win"));
+        Assert.Equal(1, Launch.heard("minigame_fail"));
+        Assert.Equal(0, Launch.heard("minigame_win"));
         Assert.True(livesBefore < model.playerMaxLives);
         Assert.Equal(livesBefore, model.player.lives);
         Assert.Null(host.find("wrestlerMiniGame(Clone)"));
