@@ -20,7 +20,6 @@ public class AttackTests
         get { return model.player; }
     }
 
-    public static List<string> trail = new List<string>();
     private static GameHost startMatch()
     {
         GameHost host = Launch.match(Launch.newPrefsFolder());
@@ -101,13 +100,13 @@ public class AttackTests
         Strike result = new Strike();
         Dictionary<UnitProxy, int> lives = model.units.Where(u => !u.isPlayer && !u.isDied).ToDictionary(u => u, u => u.lives);
         HashSet<GameObject> before = new HashSet<GameObject>(Engine.liveObjects);
-        trail.Clear();
-        Vector3 sp = GameFacade.instance.view.camMain.camera.WorldToScreenPoint(zombie.position + new Vector3(0, 0.3f, 0));
-        trail.Add("tap " + zombie.tag + " " + zombie.position + " " + zombie.status + " screen " + sp + " camera " + GameFacade.instance.view.camMain.transform.position);
         tapUnit(host, zombie);
-        bool wasMiniGame = false;
+        Camera camera = GameFacade.instance.view.camMain.camera;
+        int stillFrames = 0;
         for (int i = 0; i < 300; i++)
         {
+            Vector3 cameraPosition = camera.transform.position;
+            float cameraSize = camera.orthographicSize;
             host.frames(1);
             result.objects.UnionWith(Engine.liveObjects.Where(o => !before.Contains(o)).Select(o => o.name));
             UnitProxy attacked = lives.Keys.FirstOrDefault(u => !u.isDied && u.status == UnitStatus.kAttacked);
@@ -130,27 +129,29 @@ public class AttackTests
             {
                 result.cover = Mathf.Max(result.cover, respawnCover(host, button));
             }
-            // The units stand still while a mini-game runs: its time does not count, and a tap it
-            // swallowed is made again once it is over.
+            // The units stand still while a mini-game runs: its time does not count.
             bool isMiniGame = null != host.find("wrestlerMiniGame(Clone)");
-            if (i % 10 == 0 || i < 40) { var q = (System.Collections.Queue)typeof(CommandHandlerBehaviour).GetField("_commands", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(player.transform.GetComponent<CommandHandlerBehaviour>()); var ce = q.Count > 0 && q.Peek() is AttackCommand ? (UnitProxy)typeof(AttackCommand).GetField("_enemy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(q.Peek()) : null; trail.Add(button + " " + i + " mini " + isMiniGame + " cmds [" + string.Join(",", q.ToArray().Select(c => c.GetType().Name)) + "] enemy " + (ce == null ? "-" : ce.tag + " " + ce.status + " " + ce.position + " busy " + ce.isBusy + " out " + ce.isOutOfRing) + " player " + player.status + " " + player.position + " fly " + player.isFlying + " z " + zombie.status + " " + zombie.position + " sel " + player.selectedAttackIndex + " fac " + (player.selectedAttack == null ? -1 : player.selectedAttack.respawnFactor)); }
             if (!isMiniGame && null != result.zombie && !player.isBusy && (result.zombie.isDied || !result.zombie.isBusy))
             {
                 break;
             }
-            if (!isMiniGame && wasMiniGame && null == result.zombie && !zombie.isDied)
+            i -= isMiniGame ? 1 : 0;
+            // A tap that a mini-game swallowed, or that a moving camera turned into a tap on the
+            // ring, leaves the wrestler standing idle: it is made again.
+            bool isStill = !isMiniGame && player.status == UnitStatus.kIdle && cameraPosition == camera.transform.position && cameraSize == camera.orthographicSize;
+            stillFrames = isStill && null == result.zombie && Vector3.zero == result.reach ? stillFrames + 1 : 0;
+            if (30 == stillFrames && !zombie.isDied)
             {
                 tapUnit(host, zombie);
+                stillFrames = 0;
             }
-            wasMiniGame = isMiniGame;
-            i -= isMiniGame ? 1 : 0;
         }
         return result;
     }
 
     private static void assertDamage(BaseAttack attack, Strike strike)
     {
-        Assert.True(null != strike.zombie, attack.GetType().Name + " struck nothing\n" + string.Join("\n", trail.Skip(System.Math.Max(0, trail.Count - 45))));
+        Assert.True(null != strike.zombie, attack.GetType().Name + " struck nothing");
         int damage = strike.isBigZombie ? attack.damage2 : attack.damage1;
         Assert.Equal(strike.livesBefore - damage, strike.livesAfter);
         Assert.Equal(strike.livesAfter <= 0, strike.zombie.isDied);
@@ -237,6 +238,7 @@ public class AttackTests
         // The kick on the zombie farthest from the wrestler starts within its reach.
         readyZombie(host, u => u.isZombie);
         UnitProxy zombie = zombiesInRing().FindAll(u => u.isZombie).OrderBy(u => -Mathf.Abs(u.position.x - player.position.x)).First();
+        host.click("btnAttack1");
         Strike result = strike(host, zombie, "btnAttack1");
         assertDamage(kick, result);
         Vector3 reach = result.isBigZombie ? kick.attackDistance2 : kick.attackDistance1;
