@@ -50,7 +50,7 @@ public class AttackTests
                 return zombies.OrderBy(u => Vector3.Distance(u.position, player.position)).First();
             }
         }
-        Assert.Fail("no zombie ready for the wrestler (" + player.status + ", " + player.lives + " lives, " + zombiesInRing().Count + " zombies in the ring, time " + model.time + ") " + string.Join("; ", model.units.Select(u => u.tag + " " + u.status + " " + u.position + " out " + u.isOutOfRing + " imm " + u.isImmortal + " fly " + u.isFlying + " lives " + u.lives)));
+        Assert.Fail("no zombie ready for the wrestler (" + player.status + ", " + player.lives + " lives, " + zombiesInRing().Count + " zombies in the ring)");
         return null;
     }
 
@@ -210,7 +210,6 @@ public class AttackTests
                 continue;
             }
             host.wait(attack.respawnTime * (1 - attack.respawnFactor));
-            readyZombie(host);
             UnitProxy zombie = readyZombie(host, u => u.isBigZombie || !zombiesInRing().Exists(big => big.isBigZombie));
             if (player.selectedAttackIndex != attack.index)
             {
@@ -223,6 +222,8 @@ public class AttackTests
             objects.UnionWith(result.objects);
         }
         Assert.True(isBigZombieStruck);
+        // The zombies' own attack has bitten the wrestler meanwhile.
+        Assert.InRange(player.lives, 1, model.playerMaxLives - 1);
         Assert.Subset(objects, new HashSet<string> { "bottle(Clone)", "stairs(Clone)", "table(Clone)", "trashCan" });
         host.wait(11);
         Assert.DoesNotContain(Engine.liveObjects, o => new[] { "bottle(Clone)", "stairs(Clone)", "table(Clone)" }.Contains(o.name) || (o.name == "trashCan" && o.transform.root != player.transform));
