@@ -239,7 +239,10 @@ public class AttackTests
         // The kick on the zombie farthest from the wrestler starts within its reach.
         readyZombie(host, u => u.isZombie);
         UnitProxy zombie = zombiesInRing().FindAll(u => u.isZombie).OrderBy(u => -Mathf.Abs(u.position.x - player.position.x)).First();
-        host.click("btnAttack1");
+        if (player.selectedAttackIndex != kick.index)
+        {
+            host.click("btnAttack1");
+        }
         Strike result = strike(host, zombie, "btnAttack1");
         assertDamage(kick, result);
         Vector3 reach = result.isBigZombie ? kick.attackDistance2 : kick.attackDistance1;
