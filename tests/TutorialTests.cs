@@ -50,4 +50,46 @@ public class TutorialTests
         Assert.False(GameFacade.instance.tutorialController.isPaused);
         Assert.DoesNotContain("[exception]", Launch.printed.ToString());
     }
+
+    [Fact]
+    public void theMenusTutorialShowsTheOverlaysInTurnGoesBackOnSkipOrEscapeAndLeavesTheMatchTutorial()
+    {
+        string prefs = Launch.newPrefsFolder();
+        GameHost host = Launch.fromMenu("btnTutorial", prefs);
+        Assert.Equal("Tutorial", host.scene);
+        string[] names = GameConstants.kTutorialPrefabNames;
+        Assert.Equal(10, names.Length);
+        foreach (string name in names)
+        {
+            Assert.NotNull(host.find(name + "(Clone)"));
+            if ("tutorial10" == name)
+            {
+                Assert.Equal(GameConstants.kTutorialSceneMiniGameText, Launch.label(host.find(name + "(Clone)"), "TextMesh"));
+                Assert.StartsWith("Kill 3 zombies", GameConstants.kTutorialSceneMiniGameText);
+            }
+            host.tap(new Vector2(640, 400));
+            Assert.Null(host.find(name + "(Clone)"));
+        }
+        host.wait(3);
+        Assert.Equal("Menu", host.scene);
+
+        host.click("btnTutorial");
+        host.wait(3);
+        host.click("btnSkipTutorial");
+        host.wait(3);
+        Assert.Equal("Menu", host.scene);
+        host.click("btnTutorial");
+        host.wait(3);
+        host.key(KeyCode.Escape);
+        host.wait(3);
+        Assert.Equal("Menu", host.scene);
+        Assert.False(PlayerPrefs.HasKey("isUsedTutorial") || PlayerPrefs.HasKey("tutorial1"));
+
+        host.click("btnPlay");
+        host.wait(3);
+        host.click("btnPlay");
+        host.wait(4);
+        Assert.NotNull(host.find("tutorial1(Clone)"));
+        Assert.DoesNotContain("[exception]", Launch.printed.ToString());
+    }
 }
