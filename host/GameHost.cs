@@ -164,7 +164,7 @@ public class GameHost
 
     public bool answer(string buttonTitle)
     {
-        if (null == EtceteraAndroid.currentAlert)
+        if (null == EtceteraAndroid.currentAlert || Array.IndexOf(EtceteraAndroid.currentAlert.buttons, buttonTitle) < 0)
         {
             return false;
         }
@@ -257,7 +257,7 @@ public class GameHost
     //--------------------------------------
 
     /// <summary>
-    /// Runs one command line; returns false on "quit".
+    /// Runs one command line; returns false on "quit" or once the game has quit.
     /// </summary>
     public bool command(string line, TextWriter output)
     {
@@ -305,9 +305,14 @@ public class GameHost
                 key(KeyCode.Escape);
                 break;
             case "answer":
-                if (!answer(string.Join(" ", words, 1, words.Length - 1)))
+                string buttonTitle = string.Join(" ", words, 1, words.Length - 1);
+                if (null == EtceteraAndroid.currentAlert)
                 {
                     output.WriteLine("no alert");
+                }
+                else if (!answer(buttonTitle))
+                {
+                    output.WriteLine("no button " + buttonTitle);
                 }
                 break;
             case "print":
@@ -315,7 +320,7 @@ public class GameHost
                 break;
             case "pref":
                 string value = PlayerPrefs.GetString(words[1], "");
-                output.WriteLine(words[1] + " = " + (value.Length > 0 ? value : number(PlayerPrefs.GetFloat(words[1], PlayerPrefs.GetInt(words[1], 0)))));
+                output.WriteLine(words[1] + " = " + (!PlayerPrefs.HasKey(words[1]) ? "none" : value.Length > 0 ? value : number(PlayerPrefs.GetFloat(words[1], PlayerPrefs.GetInt(words[1], 0)))));
                 break;
             case "quit":
                 return false;
@@ -323,6 +328,6 @@ public class GameHost
                 output.WriteLine("commands: frames N | wait S | tap X Y | tap NAME | drag X1 Y1 X2 Y2 | click NAME | back | answer TITLE | print | pref KEY | quit");
                 break;
         }
-        return true;
+        return !Application.isQuitRequested;
     }
 }

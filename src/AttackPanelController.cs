@@ -150,6 +150,19 @@ public class AttackPanelController : BaseBehaviour
     }
 
     /// <summary>
+    /// The mini-game hides the attack and switch buttons for its round and hands them all back at
+    /// its end, while the match still skips this panel's update; from that frame on, the panel
+    /// shows only its current set again, with the locks of locked attacks.
+    /// </summary>
+    void LateUpdate()
+    {
+        if (switchAttackButton.activeSelf)
+        {
+            updateBehavioursForAttackButtons();
+        }
+    }
+
+    /// <summary>
     /// Returns true when the combo attack's button is on screen and the combo is charged.
     /// </summary>
     public bool updateComboAttack()

@@ -73,6 +73,10 @@ public class MiniGameTests
         {
             host.drag(kCenter, kCenter + direction);
         }
+        Assert.NotNull(host.find("wrestlerMiniGame(Clone)"));
+        AttackPanelController panel = GameFacade.instance.view.attackPanelController;
+        Assert.Equal(new[] { 0, 1, 2, 3 }, Enumerable.Range(0, panel.attackButtons.Length).Where(i => panel.attackButtons[i].activeSelf));
+        Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(model.player.attacks[i].isLocked, GameObjectUtils.recursiveChildByName(panel.attackButtons[i], "lock", true).activeSelf));
         waitForTheEndOfTheRound(host);
 
         Assert.Equal(4, directions.Distinct().Count());

@@ -45,6 +45,13 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Console.Out.WriteLine("[url] " + url); }
 
-        public static void Quit() { Console.Out.WriteLine("[quit]"); }
+        // Set by Quit: the host stops after the frame.
+        public static bool isQuitRequested { get; internal set; }
+
+        public static void Quit()
+        {
+            Console.Out.WriteLine("[quit]");
+            isQuitRequested = true;
+        }
     }
 }

@@ -80,6 +80,7 @@ namespace UnityEngine
             _fixedTimeLeft = 0;
             Application._pendingLevel = null;
             Application.loadedLevelName = null;
+            Application.isQuitRequested = false;
             Time.Reset();
             Input.Reset();
             Resources.ClearCache();
