@@ -101,7 +101,6 @@ public class AttackPanelController : BaseBehaviour
     public override void updateBehaviour()
     {
         updateBehavioursForRespawn();
-        updateBehavioursForAttackButtons();
         updateRopeButtons();
         updateComboAttack();
         if (player.selectedAttackIndex != _shownSelectedAttackIndex || player.selectedRopeAttackIndex != _shownSelectedRopeAttackIndex)
@@ -150,9 +149,10 @@ public class AttackPanelController : BaseBehaviour
     }
 
     /// <summary>
-    /// The mini-game hides the attack and switch buttons for its round and hands them all back at
-    /// its end, while the match still skips this panel's update; from that frame on, the panel
-    /// shows only its current set again, with the locks of locked attacks.
+    /// Keeps the attack buttons on the current set each frame, even while the match skips this
+    /// panel's update: the mini-game hides the attack and switch buttons for its round and hands
+    /// them all back at its end, and from that frame on only the current set shows again, with the
+    /// locks of locked attacks.
     /// </summary>
     void LateUpdate()
     {
