@@ -27,9 +27,9 @@ public class ActionInterval : Action
         }
         set
         {
-            // A zero duration is stored as float.MinValue, so isDone is true at once and elapsed
-            // divided by duration never divides by zero.
-            _duration = value == 0 ? float.MinValue : value;
+            // A zero duration is stored as float.Epsilon, so any time stepped after the first tick
+            // reaches progress 1 and elapsed divided by duration never divides by zero.
+            _duration = value == 0 ? float.Epsilon : value;
         }
     }
 

@@ -21,7 +21,7 @@ public class BackgroundSoundController : MonoBehaviour {
 	float musicVolume;
 	float soundVolume;
 	
-	static bool isInit = false;
+	bool isInit = false;
 	
 	// Use this for initialization
 	void Start () {

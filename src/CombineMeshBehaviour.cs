@@ -16,9 +16,8 @@ public class CombineMeshBehaviour : BaseBehaviour {
 			// Only the first child's material is kept for the whole combined mesh.
 			material = null == material ? (filters[i].GetComponent<MeshRenderer>() as MeshRenderer).material : material;
 			combine[i].mesh = ((MeshFilter)filters[i]).sharedMesh;
-			// Matrices are in world space, while the new child sits under this transform, so the
-			// result is offset by this object's own transform unless it is at identity.
-			combine[i].transform = filters[i].transform.localToWorldMatrix;
+			// Matrices are taken into this transform's space, where the new child sits.
+			combine[i].transform = transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;
 		}
 		
         // Hides the source children before the combined child is added, so the new child stays

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Rotates by a relative amount, adding a fixed slice on each update call instead of interpolating.
+/// Rotates by a relative amount, spread over the duration by the progress value.
 /// </summary>
 public class RotateByAction : RotateAction
 {
@@ -13,15 +13,14 @@ public class RotateByAction : RotateAction
 
     public override void startWithTarget(GameObject target)
     {
-        // The offset is saved before the base start turns it into a relative offset, then divided
-        // by the duration.
+        // The offset is saved before the base start turns it into an offset to an end value.
         Vector3 offset = _offset;
         base.startWithTarget(target);
-        _offset = offset / duration;
+        _offset = offset;
     }
 
     protected override void updateVector(float time)
     {
-        vectorValue += _offset;
+        vectorValue = _start + VectorUtils.scaleVector(_offset, time);
     }
 }

@@ -45,7 +45,7 @@ public class Serializer
     public static string serializeObjectToString(object objectToSerialize)
     {
         byte[] arr = objectToByteArray(objectToSerialize);
-        return encodeTo64(arr);
+        return null == arr ? null : encodeTo64(arr);
     }
 
     public static object deserializeObjectFromString(string strObjValue)

@@ -59,9 +59,9 @@ public class SkinnedMeshCombiner : MonoBehaviour
         
         var bindPoseList = new List<Matrix4x4>();
         for( int i = 0 ; i < boneList.Count ; i ++ ) {
-            // The bind pose must pair with the matrices in ciList, so bones and mesh transforms
-            // must be taken from the same pose.
-            bindPoseList.Add( boneList[i].worldToLocalMatrix * transform.worldToLocalMatrix );
+            // The matrices in ciList bake the mesh in world space, so the bind pose is the bone's
+            // own inverse; bones and mesh transforms must be taken from the same pose.
+            bindPoseList.Add( boneList[i].worldToLocalMatrix );
         }
 
         var smr2 = gameObject.AddComponent<SkinnedMeshRenderer>();

@@ -308,7 +308,8 @@ public class SoundController : BaseBehaviour {
 		}
 		
 		foreach (AudioSource source in cleanedSources) {
-			if (null == source) {
+			// A source whose clip was not found has no name to stop it by; it stays for reuse.
+			if ((null == source) || (null == source.clip)) {
 				continue;
 			}
 			

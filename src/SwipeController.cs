@@ -45,6 +45,7 @@ public class SwipeController : TouchController {
 		
 		if (false == isTouched) {
 			_isTouched = false;
+			_isSwiped = false;
 			return true;
 		}
 		

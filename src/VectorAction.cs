@@ -8,13 +8,15 @@ public class VectorAction : ActionInterval
 {
     protected Vector3 _start;
     protected Vector3 _offset;
+    protected Vector3 _end;
 
     public VectorAction(float duration, Vector3 endRotate)
         : base(duration)
     {
-        // Holds the absolute end value until start, when it becomes the offset from the start
-        // value.
+        // The absolute end value is kept apart, so each start measures the offset from its own
+        // start value; until the first start the offset holds the end value too.
         _offset = endRotate;
+        _end = endRotate;
     }
 
     public override void dealloc()
@@ -28,10 +30,10 @@ public class VectorAction : ActionInterval
 
         _start = vectorValue;
 
-        _offset = _offset - _start;
+        _offset = _end - _start;
 
-        // Only a zero duration, stored as float.MinValue, reaches the immediate update.
-        if (_duration > Single.MinValue)
+        // Only a zero duration, stored as float.Epsilon, reaches the immediate update.
+        if (_duration > Single.Epsilon)
         {
             return;
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -57,8 +58,8 @@ public class VectorUtils {
 		if (array.Length < 2) {
 			return new Vector2();
 		}
-		// float.Parse uses the current culture, so a comma-decimal locale reads "1.5" differently.
-		return new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+		// Read with the invariant culture, so a comma-decimal locale reads "1.5" the same way.
+		return new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
 		
 	}
 	
@@ -70,7 +71,7 @@ public class VectorUtils {
 		if (array.Length < 3) {
 			return new Vector3();
 		}
-		return new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2]));
+		return new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
 		
 	}
 	
@@ -89,8 +90,8 @@ public class VectorUtils {
 			return (new Vector3());
 		}
 		if (array.Length < 3) {
-			return (new Vector3(float.Parse(array[0]), float.Parse(array[1]), 0f));
+			return (new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), 0f));
 		}
-		return (new Vector3(float.Parse(array[0]), float.Parse(array[1]), float.Parse(array[2])));
+		return (new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture)));
 	}
 }

@@ -248,39 +248,40 @@ public class PhysicXYUtils: PhysicUtils {
 	
 	/// <summary>
 	/// Sweeps circle 1 along start1 to end1 and stops it where it first touches circle 2. Works in
-	/// the XY plane, but the PhysicUtils calls it makes go through the shared instance's mapping.
+	/// the XY plane, through this instance's own mapping.
 	/// </summary>
 	public Vector3 aMoveCircleToCircleWithBack(ref PhysicCollider collider) {
-		var v0 = PhysicUtils.vector2(collider.start1, collider.end1);
-		var v01 = PhysicUtils.vector2(collider.start1, collider.start2);
+		var v0 = aVector2(collider.start1, collider.end1);
+		var v01 = aVector2(collider.start1, collider.start2);
 		
-		float dp = PhysicUtils.dot(v01, v0);
+		// The distance along the move to the point nearest circle 2.
+		float dp = aDot(v01, aNormalize(v0));
 		
-		Vector2 projectionOfCollider = PhysicUtils.lerp(v0, dp);
+		Vector2 projectionOfCollider = aLerp(v0, dp);
 		
 		Vector3 point = new Vector3(projectionOfCollider.x,projectionOfCollider.y,0) + collider.start1;
 		
-		projectionOfCollider = PhysicUtils.vector2(collider.start2, point);
+		projectionOfCollider = aVector2(collider.start2, point);
 		
 		var sumRadius = collider.radius1 + collider.radius2;
 		var squareLength = projectionOfCollider.sqrMagnitude;
-		// The squared distance is compared with the unsquared radius sum, so the units differ.
-		// Example: radii 0.5 and 0.5 with a gap of 0.9 gives 1 - 0.81 = 0.19.
-		var l2 = sumRadius - squareLength;
+		// The squared distance is compared with the squared radius sum. Example: radii 0.5 and 0.5
+		// with a gap of 0.9 gives 1 - 0.81 = 0.19.
+		var l2 = (sumRadius * sumRadius) - squareLength;
 		
 		if (l2 > 0) {
-			var v0n = PhysicUtils.normalize(v0);
+			var v0n = aNormalize(v0);
 			
-			var d = (float)Math.Sqrt((sumRadius* sumRadius) - (squareLength*squareLength));
+			var d = (float)Math.Sqrt(l2);
 			var newPoint = new Vector2(point.x - (d * v0n.x), point.y - (d * v0n.y));
 			
 			var hitPoint = new Vector3(newPoint.x, newPoint.y, collider.end1.z);
 			
-			newPoint = PhysicUtils.vector2(collider.start1, hitPoint);
+			newPoint = aVector2(collider.start1, hitPoint);
 			
 			// Accepts the hit only if it lies closer than the full move and not clearly behind the
 			// start.
-			if (newPoint.sqrMagnitude < v0.sqrMagnitude && PhysicUtils.dot(newPoint, v0) > -0.5f) {
+			if (newPoint.sqrMagnitude < v0.sqrMagnitude && aDot(newPoint, v0) > -0.5f) {
 				collider.isCollide = true;
 				collider.end1 = hitPoint;
 				return hitPoint;

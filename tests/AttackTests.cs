@@ -166,6 +166,21 @@ public class AttackTests
         GameFacade.instance.gameController.enemyGenerator.createBigZombie();
         HashSet<string> objects = new HashSet<string>();
         bool isBigZombieStruck = false;
+        // How far each thrown object has turned from the rotation it was thrown with.
+        Dictionary<GameObject, Quaternion> thrownRotations = new Dictionary<GameObject, Quaternion>();
+        Dictionary<string, float> turns = new Dictionary<string, float>();
+        System.Action watchThrows = () =>
+        {
+            foreach (GameObject thrown in Engine.liveObjects.Where(o => o.name == "bottle(Clone)" || o.name == "stairs(Clone)"))
+            {
+                if (!thrownRotations.ContainsKey(thrown))
+                {
+                    thrownRotations[thrown] = thrown.transform.rotation;
+                }
+                turns[thrown.name] = Quaternion.Angle(thrownRotations[thrown], thrown.transform.rotation);
+            }
+        };
+        Engine.beforeUpdate += watchThrows;
         foreach (BaseAttack attack in player.ropeAttacks.ToArray())
         {
             string button = "btnLeftRopeAttack" + (attack.index + 1);
@@ -225,6 +240,10 @@ public class AttackTests
         // The zombies' own attack has bitten the wrestler meanwhile.
         Assert.InRange(player.lives, 1, model.playerMaxLives - 1);
         Assert.Subset(objects, new HashSet<string> { "bottle(Clone)", "stairs(Clone)", "table(Clone)", "trashCan" });
+        Engine.beforeUpdate -= watchThrows;
+        // In its flight the bottle turns by 1 degree and the stairs by half of one.
+        Assert.Equal(1f, turns["bottle(Clone)"], 1);
+        Assert.Equal(0.5f, turns["stairs(Clone)"], 1);
         host.wait(11);
         Assert.DoesNotContain(Engine.liveObjects, o => new[] { "bottle(Clone)", "stairs(Clone)", "table(Clone)" }.Contains(o.name) || (o.name == "trashCan" && o.transform.root != player.transform));
         Assert.DoesNotContain("[exception]", Launch.printed.ToString());

@@ -85,11 +85,11 @@ public class KitTests
             "  partA MeshFilter MeshRenderer sharedMaterial=@materials/partA\n" +
             "  partB MeshFilter MeshRenderer sharedMaterial=@materials/partB\n");
         GameObject combined = build(
-            "combined CombineMeshBehaviour\n" +
+            "combined localPosition=(1, 0, 0) CombineMeshBehaviour\n" +
             "  partC MeshFilter MeshRenderer sharedMaterial=@materials/partC\n" +
             "  partD localPosition=(0, 0, 2) MeshFilter MeshRenderer sharedMaterial=@materials/partD\n");
         GameObject skinned = build(
-            "skinned SkinnedMeshCombiner\n" +
+            "skinned localPosition=(1, 0, 0) SkinnedMeshCombiner\n" +
             "  partE SkinnedMeshRenderer sharedMaterial=@materials/partE bones=[boneE]\n" +
             "  partF SkinnedMeshRenderer sharedMaterial=@materials/partF bones=[boneF1, boneF2]\n" +
             "  boneE\n" +
@@ -126,6 +126,9 @@ public class KitTests
         Assert.Equal(3 + 3, skin.sharedMesh.vertexCount);
         Assert.Equal(3, skin.bones.Length);
         Assert.Equal(new int[] { 0, 0, 0, 2, 2, 2 }, skin.sharedMesh.boneWeights.Select(w => w.boneIndex0).ToArray());
+        // In the bones' pose the merged vertices stand where the parts had them.
+        Vector3 vertex = skin.sharedMesh.vertices[4];
+        Assert.Equal(new Vector3(2, 0, 0), skin.bones[2].localToWorldMatrix.MultiplyPoint3x4(skin.sharedMesh.bindposes[2].MultiplyPoint3x4(vertex)));
         Assert.False(skinned.transform.Find("partE").GetComponent<SkinnedMeshRenderer>().enabled);
         Assert.False(skinned.transform.Find("partF").GetComponent<SkinnedMeshRenderer>().enabled);
         Assert.DoesNotContain("[exception]", Launch.printed.ToString());
@@ -201,6 +204,16 @@ public class KitTests
 
         controller.StopAllSound();
         Assert.False(music.isPlaying);
+
+        // A controller of the next scene plays on its own sources.
+        Object.Destroy(controller.gameObject);
+        BackgroundSoundController next = build(
+            "backgroundSound BackgroundSoundController music=music sound=sound\n" +
+            "  music AudioSource\n" +
+            "  sound AudioSource\n").GetComponent<BackgroundSoundController>();
+        host.frames(1);
+        next.PlayMainMusic();
+        Assert.True(next.transform.Find("music").GetComponent<AudioSource>().isPlaying);
         Assert.DoesNotContain("[exception]", Launch.printed.ToString());
     }
 }
