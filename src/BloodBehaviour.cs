@@ -52,10 +52,8 @@ public class BloodBehaviour : BaseBehaviour {
             return;
         }
 
-        // Steps by a fixed _alphaOffset per frame toward the target alpha. The exact-equality
-        // check above rarely matches once stepping starts, so the alpha can keep stepping back and
-        // forth around the target.
-        _currentAlpha += _alpha - _currentAlpha >= 0 ? _alphaOffset : -_alphaOffset;
+        // Steps by at most _alphaOffset per frame toward the target alpha, and stops on it.
+        _currentAlpha += Mathf.Clamp(_alpha - _currentAlpha, -_alphaOffset, _alphaOffset);
 		
 		GameObjectUtils.setAlpha(this.gameObject, _currentAlpha);
 	}

@@ -28,13 +28,13 @@ public class CameraFollower : BaseBehaviour {
 			return;
 		}
 		var target = _unit.transform.position - this.transform.position + _offset;
-		// While y-follow is off, the camera first moves toward z = -8.6 and height 1.5, and snaps
-		// there once within about 0.32 units.
+		// While y-follow is off, the camera first moves toward the unit's x, z = -8.6 and height
+		// 1.5, and snaps there once within about 0.32 units.
 		if (0 == _forceFollowY) {
 			// Exact float compare; this relies on the snap assignment having set z to exactly
 			// -8.6.
 			if (this.transform.position.z != -8.6f) {
-				 target = new Vector3(target.x, 1.5f, -8.6f);
+				 target = new Vector3(this.transform.position.x + target.x, 1.5f, -8.6f);
 				 this.transform.position = Vector3.Lerp(this.transform.position, target, Time.smoothDeltaTime);
 				 if ((this.transform.position - target).sqrMagnitude < 0.1f) {
 				 	this.transform.position = target;

@@ -142,9 +142,9 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 			foreach(string ss in tt)
 			{
 				Vector2 v = VectorUtils.parseVector2(ss);
-				// The number of waves is the largest index across all keys, so every list is
-				// padded to the same length.
-				count = Math.Max((int)v.x, count);
+				// The number of waves is one more than the largest index across all keys, so every
+				// list is padded to the same length.
+				count = Math.Max((int)v.x + 1, count);
 			}
 		}
 
@@ -350,9 +350,9 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		_audienceMetadata.fakeAudience = new List<GameObject>(GameFacade.instance.model.fakeAudience);
 		// Sets how many spectators turn per tick so the whole crowd has turned within about
 		// audienceTurnIntoZombieTime. Example: 100 spectators, frequency 0.5, time 10 gives 5 per
-		// tick.
-		_audienceMetadata.calculatedValue = Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime);
-		_audienceMetadata.fakeCalculatedValue = Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime);
+		// tick, and never fewer than 1, so a small crowd still turns.
+		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
+		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
 		// Model lists are emptied here and refilled with the zombies as they appear.
 		GameFacade.instance.model.audience.Clear();
 		GameFacade.instance.model.fakeAudience.Clear();
@@ -442,8 +442,8 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		GameFacade.instance.model.audience.Clear();
 		GameFacade.instance.model.fakeAudience.Clear();
 		_audienceMetadata.state = GenerationAudienceState.kLeaveTribune;
-		_audienceMetadata.calculatedValue = Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime);
-		_audienceMetadata.fakeCalculatedValue = Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime);
+		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
+		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
 
 		return true;
 	}

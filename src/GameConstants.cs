@@ -203,9 +203,9 @@ public class GameConstants
         kTutorialSceneMiniGameText = string.Format(PlistObject<string>.getValue("tutorial.tutorialSceneMiniGameText"), count);
         kTutorialMiniGameText = string.Format(PlistObject<string>.getValue("tutorial.tutorialMiniGameText"), count);
         kAboutText = PlistObject<string>.getValue("texts.aboutText");
-        // Half of (right-bottom minus left-top): ((1.28 - -1.28) * 0.5, (-4.91 - -6.92) * 0.5) =
-        // (1.28, 1.005).
-        kArenaCenter = (kUnitRightBottom - kUnitLeftTop) * 0.5f;
+        // The midpoint of the unit area's corners: ((1.28 + -1.28) * 0.5, (-4.91 + -6.92) * 0.5) =
+        // (0, -5.915).
+        kArenaCenter = (kUnitRightBottom + kUnitLeftTop) * 0.5f;
 		//socialIntegration
 		kFacebookUrl = PlistObject<string>.getValue("socialIntegration.kFacebookUrl");
 		kTwitterUrl = PlistObject<string>.getValue("socialIntegration.kTwitterUrl");

@@ -227,11 +227,12 @@ public class GameController : SceneSwitcher
 	// callbacks
     public void onClearPlayerPrefsClick()
     {
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.Save();
-		
         GameFacade.globalValues.isParsedModel = false;
         reloadGame();
+
+        // Cleared after reloadGame, which saves the match and the global values first.
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
     }
 	
     public void onTapOnRing()
@@ -707,10 +708,10 @@ public class GameController : SceneSwitcher
     	
         foreach (GameObject go in gameObjects)
         {
-            if (go == this || go.tag == GameConstants.kBackgroundTag)
+            if (go == gameObject || go.tag == GameConstants.kBackgroundTag)
                 continue;
 
-            DestroyImmediate(gameObject);
+            DestroyImmediate(go);
         }
     }
 	

@@ -34,7 +34,11 @@ public class GlobalValues : IDealloc
         _achivements = null;
         _soundController.dealloc();
         _soundController = null;
-        _actionController.dealloc();
+        // Set only once the actionController property has been read.
+        if (null != _actionController)
+        {
+            _actionController.dealloc();
+        }
         _actionController = null;
         _etceteraManager = null;
         _twitterManager = null;

@@ -186,8 +186,10 @@ public class MiniGameController : IDealloc {
 		GameFacade.instance.player.lives = Math.Max(GameFacade.instance.player.lives, value);
 		GameFacade.instance.updateLifeBar();
 		
-		// This fires whether or not all four swipes matched.
-		GameFacade.instance.achivementsController.fireSuccessefulMiniGame();
+		// Fires only when all four swipes matched.
+		if (_countAcceptedSwipes == 4) {
+			GameFacade.instance.achivementsController.fireSuccessefulMiniGame();
+		}
 		
 		_isListenSwipes = false;
 		_isStarted = false;

@@ -121,18 +121,20 @@ public class PlistLoader : MonoBehaviour, IDealloc
             WWW www = new WWW(_url + _fileName);
             yield return www;
 
-            // A failed download is only logged; the response text is still written and parsed.
+            // A failed download is only logged; the file saved by an earlier download is parsed.
             if (www.error != null)
             {
                 string errorString = www.error;
                 Debug.Log(errorString);
             }
-
-            // The file in the persistent data folder is replaced with what was downloaded.
-            File.Delete(localDirectoryFile);
-            TextWriter tw = new StreamWriter(localDirectoryFile);
-            tw.Write(www.text);
-            tw.Close();
+            else
+            {
+                // The file in the persistent data folder is replaced with what was downloaded.
+                File.Delete(localDirectoryFile);
+                TextWriter tw = new StreamWriter(localDirectoryFile);
+                tw.Write(www.text);
+                tw.Close();
+            }
 
             _isLoadPlist = true;
             parsePlist(false);
@@ -147,14 +149,15 @@ public class PlistLoader : MonoBehaviour, IDealloc
             return false;
         }
 
-        _plistHashtable = new Hashtable();
+        // Parsed into a table of its own, so a failed parse keeps the list loaded before.
+        Hashtable plistHashtable = new Hashtable();
             
-        if (!PListManager.ParsePListFile(LOCAL_CONFIG_FOLDER + _fileName, ref _plistHashtable))
+        if (!PListManager.ParsePListFile(LOCAL_CONFIG_FOLDER + _fileName, ref plistHashtable))
         {
             return false;
         }
         // Only the Root entry is kept as the table.
-        _plistHashtable = (Hashtable)_plistHashtable["Root"];
+        _plistHashtable = (Hashtable)plistHashtable["Root"];
         SendMessage("onLoadPlistComplete");
 
         return true;
@@ -167,7 +170,8 @@ public class PlistLoader : MonoBehaviour, IDealloc
             return false;
         }
 
-        _plistHashtable = new Hashtable();
+        // Parsed into a table of its own, so a failed parse keeps the list loaded before.
+        Hashtable plistHashtable = new Hashtable();
 
         string localPath = isLoadLocalPath ? localDropboxFile : localDirectoryFile;
         bool isParse = false;
@@ -177,18 +181,18 @@ public class PlistLoader : MonoBehaviour, IDealloc
         if (!Application.isEditor && isLoadLocalPath)
         {
             TextAsset resourcePatch = (TextAsset)Resources.Load(localPath, typeof(TextAsset));
-            isParse = PListManager.ParsePList(resourcePatch.text, ref _plistHashtable);
+            isParse = PListManager.ParsePList(resourcePatch.text, ref plistHashtable);
         }
         else
         {
-            isParse = PListManager.ParsePListFile(localPath, ref _plistHashtable);
+            isParse = PListManager.ParsePListFile(localPath, ref plistHashtable);
         }
 
         if (!isParse)
         {
             return false;
         }
-        _plistHashtable = (Hashtable)_plistHashtable["Root"];
+        _plistHashtable = (Hashtable)plistHashtable["Root"];
         // The receiver is told only after a parse that succeeded; on failure no message is sent.
         SendMessage("onLoadPlistComplete");
 

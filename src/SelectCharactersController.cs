@@ -23,6 +23,7 @@ public class SelectCharactersController : SceneSwitcher
 	private float 						_impulse;
 	private float 						_xPosition;
 	private float 						_lastTouchTime;
+	private int							_lastTouchIndex = -1;
 	private int							_selectedIndex;
 	private bool 						_isLeftFindIndex;
 	bool _isSwiped;
@@ -248,13 +249,14 @@ public class SelectCharactersController : SceneSwitcher
 	private void verifDoubleClickOnCard(int i) {
 		float deltaClickTime = Time.time - _lastTouchTime;
 		
-		// A second tap within 0.5 s selects that card and starts the game.
-		if (deltaClickTime < 0.5f) {
+		// A second tap on the same card within 0.5 s selects that card and starts the game.
+		if (deltaClickTime < 0.5f && _lastTouchIndex == i) {
 			GameFacade.globalValues.selectedCharacter = i;
 			
 			onPlayClick();
 		}
 		_lastTouchTime = Time.time;
+		_lastTouchIndex = i;
 	}
 	
 	private bool isTouchedNow { 

@@ -50,9 +50,10 @@ public class SuplexAttack : ThrowZombieAttack
             enemyPosition.y = (enemy.isBigZombie ? 0.2f : 0f);
         }
         if (enemy.isOutOfRing && enemy.isZombie) {
-            // For ordinary zombies outside the ring, the grip x is clamped against ±0.6. The
-            // landing point is then recomputed from the clamped x so it stays num widths away.
-            enemyPosition.x = ((standUpOffset.x <= 0f) ? Math.Min(enemyPosition.x, 0.6f * enemy.xDirection) : Math.Max(enemyPosition.x, -0.6f * enemy.xDirection));
+            // For ordinary zombies outside the ring, the grip x is kept at least 0.6 out on the
+            // zombie's side. The landing point is then recomputed from the clamped x so it stays
+            // num widths away.
+            enemyPosition.x = ((standUpOffset.x <= 0f) ? Math.Min(enemyPosition.x, -0.6f * enemy.xDirection) : Math.Max(enemyPosition.x, -0.6f * enemy.xDirection));
             standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * num;
         }
         if (enemy.isOutOfRing && enemy.isBigZombie) {

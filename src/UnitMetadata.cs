@@ -100,23 +100,21 @@ public class UnitMetadata :  ISerializable, ICloneable, IDealloc
 	/// </summary>
 	public void dealloc ()
 	{
-		// The dictionaries are iterated before their null checks, so both attacks and ropeAttacks
-		// must be non-null on entry.
-		foreach(AttackMetadata attack in attacks.Values)
-		{
-			attack.dealloc();
-		}
 		if((null != attacks) )
 		{
+			foreach(AttackMetadata attack in attacks.Values)
+			{
+				attack.dealloc();
+			}
 			attacks.Clear();
 			attacks = null;
 		}
-		foreach(AttackMetadata attack in ropeAttacks.Values)
-		{
-			attack.dealloc();
-		}
 		if((null != ropeAttacks) )
 		{
+			foreach(AttackMetadata attack in ropeAttacks.Values)
+			{
+				attack.dealloc();
+			}
 			ropeAttacks.Clear();
 			ropeAttacks = null;
 		}

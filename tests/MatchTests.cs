@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +10,10 @@ public class MatchTests
     {
         GameHost host = Launch.matchPastTutorial();
         GameModel model = GameFacade.instance.model;
+        // The waves go up to the config's highest index, {8, 8} zombies at a chance of {8, 25}.
+        List<GenerationWave> waves = (List<GenerationWave>)typeof(EnemyGeneratorBehaviour).GetField("_waves", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameFacade.instance.gameController.enemyGenerator);
+        Assert.Equal(8, waves[waves.Count - 1].countZombies);
+        Assert.Equal(25f, waves[waves.Count - 1].percentAppearBigZombie);
 
         Launch.strikeUntil(host, 0, () => model.countDiedZombies > 0);
         Assert.Equal("1", GameFacade.instance.view.lblCountDiedZombies.text);
@@ -31,5 +37,22 @@ public class MatchTests
         wrestler.calculateStatistics();
         Assert.Equal(time, wrestler.strBestTime);
         Assert.Equal(1, wrestler.countTotalZombies);
+    }
+
+    [Fact]
+    public void theCheatsClearButtonDeletesTheSavedGameAndTheMatchStartsAgainFromTheTutorial()
+    {
+        GameHost host = Launch.matchPastTutorial();
+        // The button that the cheats show.
+        GameFacade.instance.view.btnClearPlayerPrefs.SetActive(true);
+        Assert.Equal(1, PlayerPrefs.GetInt("isUsedTutorial"));
+
+        host.click("btnClearPlayerPrefs");
+        host.wait(4);
+
+        Assert.Equal("Game", host.scene);
+        Assert.False(PlayerPrefs.HasKey("isUsedTutorial"));
+        Assert.False(PlayerPrefs.HasKey("players"));
+        Assert.NotNull(host.find("tutorial1(Clone)"));
     }
 }

@@ -64,12 +64,21 @@ public class MiniGameTests
     public void swipingTheFourShownArrowsInOrderRestoresTheLivesAndTheMatchGoesOn()
     {
         GameHost host = startRound();
+        int successes = 0;
+        GameFacade.instance.achivementsController.onSuccessefulMiniGame += () => successes++;
         Assert.Equal(0.2f, GameFacade.soundController.musicVolume);
         Assert.True(GameFacade.instance.view.camEffects.camera.depth > GameFacade.instance.view.camHud.camera.depth);
 
         List<Vector2> directions = shownDirections(host);
         int livesBefore = model.player.lives;
-        foreach (Vector2 direction in directions)
+        // The first swipe is a mouse flick, released in the frame after the move: it counts once.
+        Input.SetMouse(kCenter, true);
+        host.frames(1);
+        Input.SetMouse(kCenter + directions[0], true);
+        host.frames(1);
+        Input.SetMouse(kCenter + directions[0], false);
+        host.frames(3);
+        foreach (Vector2 direction in directions.Skip(1))
         {
             host.drag(kCenter, kCenter + direction);
         }
@@ -83,6 +92,7 @@ public class MiniGameTests
         Assert.Equal(4, Launch.heard("minigame_arrow"));
         Assert.Equal(1, Launch.heard("minigame_win"));
         Assert.Equal(0, Launch.heard("minigame_fail"));
+        Assert.Equal(1, successes);
         Assert.True(livesBefore < model.playerMaxLives);
         Assert.Equal(model.playerMaxLives, model.player.lives);
         Assert.Null(host.find("wrestlerMiniGame(Clone)"));
@@ -99,6 +109,8 @@ public class MiniGameTests
     public void aWrongSwipeFailsTheRoundAndTheLivesStayAsTheyWere()
     {
         GameHost host = startRound();
+        int successes = 0;
+        GameFacade.instance.achivementsController.onSuccessefulMiniGame += () => successes++;
 
         Vector2 first = shownDirections(host)[0];
         int livesBefore = model.player.lives;
@@ -107,6 +119,7 @@ public class MiniGameTests
 
         Assert.Equal(1, Launch.heard("minigame_fail"));
         Assert.Equal(0, Launch.heard("minigame_win"));
+        Assert.Equal(0, successes);
         Assert.True(livesBefore < model.playerMaxLives);
         Assert.Equal(livesBefore, model.player.lives);
         Assert.Null(host.find("wrestlerMiniGame(Clone)"));
