@@ -13,14 +13,8 @@ public class RotateByAction : RotateAction
 
     public override void startWithTarget(GameObject target)
     {
-        // The offset is saved before the base start turns it into an offset to an end value.
-        Vector3 offset = _offset;
+        // The value given is the amount to turn by, not an end value to measure from the start.
         base.startWithTarget(target);
-        _offset = offset;
-    }
-
-    protected override void updateVector(float time)
-    {
-        vectorValue = _start + VectorUtils.scaleVector(_offset, time);
+        _offset = _end;
     }
 }

@@ -14,8 +14,7 @@ public class VectorAction : ActionInterval
         : base(duration)
     {
         // The absolute end value is kept apart, so each start measures the offset from its own
-        // start value; until the first start the offset holds the end value too.
-        _offset = endRotate;
+        // start value.
         _end = endRotate;
     }
 
