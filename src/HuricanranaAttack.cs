@@ -27,8 +27,8 @@ public class HuricanranaAttack : ThrowZombieAttack
     public void onFallDownHeadOutSideRing(UnitProxy enemy,Vector3 standUpOffset)    
     {   
 		// время падения: за пределами ринга дольше
-        float fallOffset = enemy.isOutOfRing ? 0.2f : 0.1f;
-        enemy.runAction(new FallAction(fallOffset, standUpOffset));
+        float fallDuration = enemy.isOutOfRing ? 0.2f : 0.1f;
+        enemy.runAction(new FallAction(fallDuration, standUpOffset));
     }
     
 
@@ -39,8 +39,7 @@ public class HuricanranaAttack : ThrowZombieAttack
     {
         // Only exact directions of 1 or -1 count. Example: direction 1 and x 0.3 is outside, x 0.2
         // is inside; && binds before ||.
-        bool b = enemyXDirection == 1f && enemy.position.x >= 0.25f || (enemyXDirection == -1f && enemy.position.x <= -0.25f);
-        return b;
+        return enemyXDirection == 1f && enemy.position.x >= 0.25f || (enemyXDirection == -1f && enemy.position.x <= -0.25f);
     }
     
     /// <summary>
@@ -114,7 +113,7 @@ public class HuricanranaAttack : ThrowZombieAttack
         AnimationAction actionForEnemy = new AnimationAction(attackName, animSpeed, attackTime);
         enemy.runAnimationAction(actionForEnemy);
         // The source animation plays at 1.75, which is attackTime 1.5 plus 0.25. The enemy
-        // animation is given speed 4.
+        // animation runs for at most 4 s.
         animation.speed = attackTime + 0.25f;
         sourceUnit.isFlying = true;
         sourceUnit.runAttackAnimation(animation);
@@ -126,7 +125,7 @@ public class HuricanranaAttack : ThrowZombieAttack
        
         // для события при падении врага
         object[] offsetFallArray = {enemy, offsetPosition};  // офсет для влетания врага
-        object[] mbOffsetArray = {enemy, standUpOffset}; 	// офсет для встаяния врага
+        object[] standUpOffsetArray = {enemy, standUpOffset}; 	// офсет для встаяния врага
         // прочие параметры события
         attackTime = isDiedEnemy(enemy)&&!enemy.isZombie ? 0.5f : actionForEnemy.speed; // скорость врага при спуске (ускоряем при смерти)
         object[] slowSpeedArray = {actionForEnemy, attackTime}; // анимация врага и ее скорость при спуске
@@ -141,7 +140,7 @@ public class HuricanranaAttack : ThrowZombieAttack
         string fallFunctionName = isOutSideAttack ? "onFallDownHeadOutSideRing" : "onFallDownHead"; // название метода падения при офсетах за или в рингу
         Action[] enemyActions = {   // задержка -> замедление спуска -> падение -> звук -> задержка -> подъем -> урон -> задержка -> ожидание -> включение юнита  
                                 new TimeAction(wait),new SendMessageAction(this,"onFallSlowSpeed",slowSpeedArray),
-                                new SendMessageAction(this,fallFunctionName,mbOffsetArray),
+                                new SendMessageAction(this,fallFunctionName,standUpOffsetArray),
                                 playAttackSoundSpawn,
                                 new TimeAction(fallDelay),
                                 new SendMessageAction(this, "onStandUp", offsetFallArray),

@@ -50,7 +50,7 @@ public class IntegrationController
 			
 			// Init runs only when the manager object is first created, so it happens once per
 			// GlobalValues.
-			TwitterAndroid.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
+			TwitterAndroid.init(GameConstants.kTwitterConsumerKey, GameConstants.kTwitterConsumerSecret);
 		}
 		
 		TwitterAndroidManager.twitterInitializedEvent += delegate {

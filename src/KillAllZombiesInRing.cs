@@ -34,7 +34,7 @@ public class KillAllZombiesInRing : BaseAchivement
         _countZombies = 0;
     }
 
-    private void onKilledZombie(int index)
+    private void onKilledZombie(int type)
     {
         _countZombies++;
     }

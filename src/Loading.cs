@@ -43,8 +43,8 @@ public class Loading : BaseScene
 		
 		// The bar fills as _loadingTime / 2 but stops at 98%, e.g. 0.98 at 1.96 s or later, and
 		// jumps to full only after 3 s.
-		float loadingPositionX = _loadingTime > (LOADING_TIME + 1) ? 1 : Mathf.Min(0.98f, _loadingTime / LOADING_TIME);
+		float loadingScaleX = _loadingTime > (LOADING_TIME + 1) ? 1 : Mathf.Min(0.98f, _loadingTime / LOADING_TIME);
 		
-		_trLoadingBar.localScale = new Vector3(loadingPositionX, 1, 1);
+		_trLoadingBar.localScale = new Vector3(loadingScaleX, 1, 1);
     }
 }

@@ -91,7 +91,7 @@ public class MenuController : SceneSwitcher {
 	
 	public void alertButtonClickedEvent(string positiveButton) {
 		// Any answer other than "Yes" to the quit prompt leaves the game running.
-		if (positiveButton == "Yes") {
+		if (positiveButton == GameConstants.BUTTON_YES) {
 			try {
 				Application.Quit();
 			}

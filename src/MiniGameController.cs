@@ -139,7 +139,7 @@ public class MiniGameController : IDealloc {
 		// The 6 s wait after listenSwipes is the swipe time limit: if endMiniGame has not stopped
 		// this sequence by then, incorrectSwipe ends the round as failed.
 		Action[] miniGameActions = new Action[] {
-			new CameraZoomAction(0.5f, GameFacade.instance.view.cameraFollower, 0.4f),
+			new CameraZoomAction(0.5f, GameFacade.instance.view.cameraFollower, GameConstants.kMiniGameCameraOrthographicSize),
 			new TargetAction(new MoveAction(0.5f, position), lblMiniGameStart),
 			new TimeAction(1),
 			showArrowActionByDirection(_directions[0], miniGameHand),
@@ -282,7 +282,7 @@ public class MiniGameController : IDealloc {
 		
 		Action[] miniGameActions = new Action[] {			
 			new TimeAction(1),
-			new CameraZoomAction(0.5f, GameFacade.instance.view.cameraFollower, 0.8f),
+			new CameraZoomAction(0.5f, GameFacade.instance.view.cameraFollower, GameConstants.kMinCameraOrthographicSize),
 			new TimeAction(0.5f),
 			new SendMessageAction(this, "onMiniGameEnded")
 		};

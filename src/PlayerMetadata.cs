@@ -40,7 +40,7 @@ public class PlayerMetadata : BaseMetadata
 		_fullName = info.GetString("fullName");
 		// Matches are stored as a nested serialized string holding a MatchMetadata array, and are
 		// rebuilt into a fresh list here.
-		_matches = new List<MatchMetadata>((MatchMetadata[])Serializer.deserializeObjectFromString((string)(info.GetString("matches"))));
+		_matches = new List<MatchMetadata>((MatchMetadata[])Serializer.deserializeObjectFromString(info.GetString("matches")));
 	}
 	
 	override public void GetObjectData(SerializationInfo info, StreamingContext ctxt)

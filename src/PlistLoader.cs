@@ -124,8 +124,7 @@ public class PlistLoader : MonoBehaviour, IDealloc
             // A failed download is only logged; the file saved by an earlier download is parsed.
             if (www.error != null)
             {
-                string errorString = www.error;
-                Debug.Log(errorString);
+                Debug.Log(www.error);
             }
             else
             {
@@ -174,21 +173,21 @@ public class PlistLoader : MonoBehaviour, IDealloc
         Hashtable plistHashtable = new Hashtable();
 
         string localPath = isLoadLocalPath ? localDropboxFile : localDirectoryFile;
-        bool isParse = false;
+        bool isParsed = false;
             
         // On device the bundled copy is read as a text asset, while the editor parses the file
         // from disk.
         if (!Application.isEditor && isLoadLocalPath)
         {
-            TextAsset resourcePatch = (TextAsset)Resources.Load(localPath, typeof(TextAsset));
-            isParse = PListManager.ParsePList(resourcePatch.text, ref plistHashtable);
+            TextAsset configAsset = (TextAsset)Resources.Load(localPath, typeof(TextAsset));
+            isParsed = PListManager.ParsePList(configAsset.text, ref plistHashtable);
         }
         else
         {
-            isParse = PListManager.ParsePListFile(localPath, ref plistHashtable);
+            isParsed = PListManager.ParsePListFile(localPath, ref plistHashtable);
         }
 
-        if (!isParse)
+        if (!isParsed)
         {
             return false;
         }

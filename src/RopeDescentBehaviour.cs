@@ -99,12 +99,12 @@ public class RopeDescentBehaviour : BaseBehaviour
 	private void pickDownRope()
 	{
 		Vector3 position;
-		float minY = 0.45f;
+		float maxY = 0.45f;
 		foreach(GameObject joint2 in _joint2)
 		{
 			joint2.rigidbody.isKinematic = true;
 			position = joint2.transform.position;
-			position.y = Math.Min(minY, position.y);
+			position.y = Math.Min(maxY, position.y);
 			joint2.transform.position = position;
 		}
 		
@@ -112,7 +112,7 @@ public class RopeDescentBehaviour : BaseBehaviour
 		{
 			joint4.rigidbody.isKinematic = true;
 			position = joint4.transform.position;
-			position.y = Math.Min(minY, position.y);
+			position.y = Math.Min(maxY, position.y);
 			joint4.transform.position = position;
 		}
 		

@@ -29,14 +29,14 @@ public class RopeFlyAttack : BaseAttack
 	public void onStandUp(UnitProxy enemy) {
 		// The attacker is repositioned only against a big zombie that is still alive.
 		if (!enemy.isDied && enemy.isBigZombie) {
-			Vector3 vector = this.sourceUnit.position;
-			vector.x -= 0.2f * this.sourceUnit.xDirection;
-			vector.y = 0.35f;
+			Vector3 position = this.sourceUnit.position;
+			position.x -= 0.2f * this.sourceUnit.xDirection;
+			position.y = 0.35f;
 			// The z offset toward the enemy applies only when isDiedEnemy is false; otherwise the
 			// attacker's own z is kept.
-			vector.z = ((!this.isDiedEnemy(enemy)) ? (enemy.position.z + 0.28f) : vector.z);
-			vector = GameFacade.instance.correctUnitPosition(vector);
-			this.sourceUnit.runAction(new MoveAction(0.5f, vector));
+			position.z = ((!this.isDiedEnemy(enemy)) ? (enemy.position.z + 0.28f) : position.z);
+			position = GameFacade.instance.correctUnitPosition(position);
+			this.sourceUnit.runAction(new MoveAction(0.5f, position));
 		}
 	}
 
@@ -84,17 +84,17 @@ public class RopeFlyAttack : BaseAttack
 		this.sourceUnit.runAnimationActions(actions);
 		// For enemies that isDiedEnemy flags, a zero-length wait replaces TurnbucklePart1 so the
 		// sequence keeps its step order.
-		Action item = (!this.isDiedEnemy(enemy)) ? new AnimationAction("TurnbucklePart1", 0.5f, 1f) : new TimeAction(0f);
+		Action turnbucklePart1Action = (!this.isDiedEnemy(enemy)) ? new AnimationAction("TurnbucklePart1", 0.5f, 1f) : new TimeAction(0f);
 		bool isDied = this.isDiedEnemy(enemy);
-		Action[] actions2 = new Action[] { 
+		Action[] enemyActions = new Action[] { 
 			new AnimationAction("TurnbucklePart0", 0.5f, 1f), 
 			this.bloodWithHitAttackAnimation(enemy), 
-			item, 
+			turnbucklePart1Action, 
 			this.setDamageAction(enemy), 
 			new SendMessageAction(this, "onStandUpEnemy", new object[] { enemy, isDied }), 
 			new TimeAction(0.5f), 
 			new ChangeStatusAction(0f, enemy, UnitStatus.kIdle, 0f) 
 		};
-		enemy.runAnimationActions(actions2);
+		enemy.runAnimationActions(enemyActions);
 	}
 }

@@ -75,15 +75,15 @@ public class RoundTextBehaviour : BaseBehaviour
 
 		index *= _textArray.Count;
 
-		int floatIndex = Mathf.FloorToInt (index);
+		int wholeIndex = Mathf.FloorToInt (index);
 		int tmpIndex = -1;
 		
 		float alpha = 0;
 		foreach(Transform letter in _textArray) {
 			// tmpIndex starts at -1 and the post-increment makes letter k compare k-1 against
-			// floatIndex; the next line then sets letter floatIndex+1 to the fractional alpha.
-			alpha = tmpIndex++ < floatIndex ? 1 : 0;
-			alpha = (tmpIndex == floatIndex) ? (index - floatIndex) : alpha;
+			// wholeIndex; the next line then sets letter wholeIndex+1 to the fractional alpha.
+			alpha = tmpIndex++ < wholeIndex ? 1 : 0;
+			alpha = (tmpIndex == wholeIndex) ? (index - wholeIndex) : alpha;
 
 			GameObjectUtils.setAlpha(letter.gameObject, alpha);
 		}

@@ -22,13 +22,13 @@ public class ScrollerBehaviour : MonoBehaviour {
     private float stepY; // шаг смещения пружинкогого эффекта
     private int counter;
 
-    private bool _listOfFriendsWasDrugged;
-    private bool _sliderIsDrugging;
+    private bool _listOfFriendsWasDragged;
+    private bool _sliderIsDragging;
 
     private float sliderStartEndPosDiff;
     private float friendsStartEndPosDiff;
 
-    private bool _weCanDrug = true;
+    private bool _weCanDrag = true;
 
 	// Use this for initialization
 	void Start () {
@@ -43,7 +43,7 @@ public class ScrollerBehaviour : MonoBehaviour {
     
     // - вызывается при первом тапе по слайдеру
     public void onSliderClick() {
-        this._sliderIsDrugging = true;
+        this._sliderIsDragging = true;
     }
     
     
@@ -74,7 +74,7 @@ public class ScrollerBehaviour : MonoBehaviour {
     {
 
         // тапнули по слайдеру
-        if (this._sliderIsDrugging && _weCanDrug) {
+        if (this._sliderIsDragging && _weCanDrag) {
             StopCoroutine("BounceUp");
             StopCoroutine("BounceDown");
             
@@ -104,9 +104,9 @@ public class ScrollerBehaviour : MonoBehaviour {
         } else {
             //тапнули по списку друзей
             if (menuCam.ScreenToWorldPoint(fingerPos).x >= -1 && menuCam.ScreenToWorldPoint(fingerPos).x <= 0.7f) {
-                if (menuCam.ScreenToWorldPoint(fingerPos).y <= 1.4f && menuCam.ScreenToWorldPoint(fingerPos).y >= 0.1f && _weCanDrug) {
+                if (menuCam.ScreenToWorldPoint(fingerPos).y <= 1.4f && menuCam.ScreenToWorldPoint(fingerPos).y >= 0.1f && _weCanDrag) {
                 
-                    _listOfFriendsWasDrugged = true;
+                    _listOfFriendsWasDragged = true;
                     StopCoroutine("BounceUp");
                     StopCoroutine("BounceDown");
                     
@@ -139,8 +139,8 @@ public class ScrollerBehaviour : MonoBehaviour {
     
     void OnDragEndFunction(Vector2 fingerPos)
     {
-        if(_listOfFriendsWasDrugged) {
-            _listOfFriendsWasDrugged = false;
+        if(_listOfFriendsWasDragged) {
+            _listOfFriendsWasDragged = false;
             
             if (friendsParentObject.transform.position == friendsStartPosition || friendsParentObject.transform.position == friendsEndPosition) {
                     return;
@@ -162,8 +162,8 @@ public class ScrollerBehaviour : MonoBehaviour {
                     StartCoroutine(BounceEffectDown());
                 }
             }
-        } else if (_sliderIsDrugging) {
-            _sliderIsDrugging = false;
+        } else if (_sliderIsDragging) {
+            _sliderIsDragging = false;
             
             // что бы не трясло если палец вернулся в стартовое или конечное положение
             if (slider.transform.position == sliderStartPosition || slider.transform.position == sliderEndPosition) {
@@ -187,7 +187,7 @@ public class ScrollerBehaviour : MonoBehaviour {
     
     void OnFingerUpFunction(int fingerIndex, Vector2 fingerPos, float timeHeldDown)
     {
-         _sliderIsDrugging = false;
+         _sliderIsDragging = false;
     }
 
 
@@ -245,7 +245,7 @@ public class ScrollerBehaviour : MonoBehaviour {
     IEnumerator BounceEffectUp ()
     {
         if (counter < 4) {
-            _weCanDrug = false;
+            _weCanDrag = false;
             friendsParentObject.transform.position = new Vector3(friendsParentObject.transform.position.x, friendsParentObject.transform.position.y + stepY, friendsParentObject.transform.position.z);
             counter++;
             yield return new WaitForSeconds (0.05f);
@@ -253,14 +253,14 @@ public class ScrollerBehaviour : MonoBehaviour {
         } else {
             friendsParentObject.transform.position = friendsStartPosition;
             counter = 0;
-            _weCanDrug = true;
+            _weCanDrag = true;
         }
     }
     
     IEnumerator BounceEffectDown ()
     {
         if (counter < 4) {
-            _weCanDrug = false;
+            _weCanDrag = false;
             friendsParentObject.transform.position = new Vector3(friendsParentObject.transform.position.x, friendsParentObject.transform.position.y + stepY, friendsParentObject.transform.position.z);
             counter++;
             yield return new WaitForSeconds (0.05f);
@@ -268,7 +268,7 @@ public class ScrollerBehaviour : MonoBehaviour {
         } else {
             friendsParentObject.transform.position = friendsEndPosition;
             counter = 0;
-            _weCanDrug = true;
+            _weCanDrag = true;
         }
     }
     

@@ -204,12 +204,12 @@ public class SelectCharactersController : SceneSwitcher
 			
 			// The tilt is clamped so cards more than one away from the selected card all turn the
 			// full 60 degrees.
-			float tt = (GameFacade.globalValues.selectedCharacter - i)/1.0f;
-			tt = Mathf.Clamp(tt, -1f, 1f);
+			float cardOffset = (GameFacade.globalValues.selectedCharacter - i)/1.0f;
+			cardOffset = Mathf.Clamp(cardOffset, -1f, 1f);
 			
-			GameObjectUtils.setChildRotate(card.transform, new Vector3(0, 360-60*tt, 0));
+			GameObjectUtils.setChildRotate(card.transform, new Vector3(0, 360-60*cardOffset, 0));
 			card.transform.position = position;
-			GameObjectUtils.setRotate(GameObjectUtils.childByName(card, GameConstants.lblTime), new Vector3(0, 360-60*tt, 323));
+			GameObjectUtils.setRotate(GameObjectUtils.childByName(card, GameConstants.lblTime), new Vector3(0, 360-60*cardOffset, 323));
 			
 			cover = GameObjectUtils.childByName(card, "cover").GetComponent<tk2dSprite>();
 			cover.color = GameFacade.globalValues.selectedCharacter != i ? hideColor : Color.clear;
@@ -351,11 +351,11 @@ public class SelectCharactersController : SceneSwitcher
 		// A value of -1 means there is no target card to move toward.
 		if (_selectedIndex == -1)  return;
 		
-		int selectedCharacter = _isLeftFindIndex ? Mathf.CeilToInt(Mathf.Abs(_xPosition)) : Mathf.FloorToInt(Mathf.Abs(_xPosition));
+		int currentIndex = _isLeftFindIndex ? Mathf.CeilToInt(Mathf.Abs(_xPosition)) : Mathf.FloorToInt(Mathf.Abs(_xPosition));
 		
 		// The strip moves at a fixed 5 units per second toward the target card and stops once the
 		// rounded position reaches it.
-		_impulse = _selectedIndex == selectedCharacter ? 0 : MathUtil.sign(selectedCharacter - _selectedIndex) * 5f;
+		_impulse = _selectedIndex == currentIndex ? 0 : MathUtil.sign(currentIndex - _selectedIndex) * 5f;
 		
 		if (_impulse == 0) {
 			_selectedIndex = -1;
@@ -379,7 +379,7 @@ public class SelectCharactersController : SceneSwitcher
 		Vector3 position;
 		tk2dSprite cover;
 		float xPos = Math.Abs(_xPosition);
-		float charsAlpha; 
+		float unclampedOffset; 
 		
 		float charactersOffset;
 		
@@ -389,8 +389,8 @@ public class SelectCharactersController : SceneSwitcher
 			card = _cards[i];
 			position = card.transform.position;
 			
-			charsAlpha = xPos - i*1.0f;
-			charactersOffset = Mathf.Clamp(charsAlpha, -1, 1);
+			unclampedOffset = xPos - i*1.0f;
+			charactersOffset = Mathf.Clamp(unclampedOffset, -1, 1);
 			
 			// A card becomes selected once it is within 0.1 of the center.
 			selectedIndex = Math.Abs(charactersOffset) < 0.1f ? i : selectedIndex;
@@ -401,19 +401,19 @@ public class SelectCharactersController : SceneSwitcher
 			GameObjectUtils.setChildRotate(card.transform, new Vector3(0, 360 - 60 * charactersOffset, 0));
 			card.transform.position = position;
 			
-			float tmp = Math.Max(charactersOffset, 0);
-			GameObjectUtils.childByName(card, GameConstants.sprUpperTime).transform.localPosition = new Vector3(0.03f*tmp, -0.03f*tmp, 5.9f - 0.37f * Math.Abs(tmp));
+			float positiveOffset = Math.Max(charactersOffset, 0);
+			GameObjectUtils.childByName(card, GameConstants.sprUpperTime).transform.localPosition = new Vector3(0.03f*positiveOffset, -0.03f*positiveOffset, 5.9f - 0.37f * Math.Abs(positiveOffset));
 			
 			var lblTime = GameObjectUtils.childByName(card, GameConstants.lblTime);
 			GameObjectUtils.setRotate(lblTime, new Vector3(0, 360-60*charactersOffset, 323));
 			
-			float lvlTimeOffset = 0.24f;
+			float lblTimeOffset = 0.24f;
 			
 			if (charactersOffset > 0) {
-				lvlTimeOffset = charsAlpha < 2 ? -0.19f : -0.15f;
+				lblTimeOffset = unclampedOffset < 2 ? -0.19f : -0.15f;
 			}
 			
-			lblTime.transform.localPosition = new Vector3(0.4f + lvlTimeOffset * charactersOffset, 0.85f, 5.7f - 0.5f * Math.Abs(charactersOffset));
+			lblTime.transform.localPosition = new Vector3(0.4f + lblTimeOffset * charactersOffset, 0.85f, 5.7f - 0.5f * Math.Abs(charactersOffset));
 			
 			cover = GameObjectUtils.childByName(card, "cover").GetComponent<tk2dSprite>();
 			cover.color = new Color(0, 0, 0, 0.8f * Math.Abs(charactersOffset));

@@ -21,8 +21,8 @@ public class SplashController : BaseScene {
 	
 	public override void Start() {
 		base.Start();
-		// A quality value above 256 picks the 4x atlas; anything else picks the 2x atlas.
-		_originalAtlas.replacement = (int)GameFactory.graphicsQuality > 256 ? _atlas4x : _atlas2x;
+		// A quality above Low picks the 4x atlas; anything else picks the 2x atlas.
+		_originalAtlas.replacement = GameFactory.graphicsQuality > GameFactory.GraphicsQuality.Low ? _atlas4x : _atlas2x;
 		StartCoroutine(loadMenu());
 	}
 	

@@ -41,20 +41,20 @@ public class StatisticksController : SceneSwitcher {
 	}
 	
 	private void initCells() {
-		System.Collections.Generic.List<GameObject> callbackContainer = new System.Collections.Generic.List<GameObject>();
+		System.Collections.Generic.List<GameObject> cells = new System.Collections.Generic.List<GameObject>();
 		
 		int i = 0;
 		
 		foreach (var player in GameFacade.globalValues.players) {
 			
-			callbackContainer.Add(initCell(callbackContainer.Count, i, player));
+			cells.Add(initCell(cells.Count, i, player));
 			
 			++i;
 		}
 		
 		// The scroll range grows past 4 rows, with rows spaced 0.4 apart; e.g. 6 players give a
 		// scrollable height of 2 rows.
-		_scroller.setScrollableHeight(callbackContainer.Count - 4, 0.4f);
+		_scroller.setScrollableHeight(cells.Count - 4, 0.4f);
 	}
 	
 	private GameObject initCell(int yIndex, int index, PlayerMetadata player) {

@@ -13,11 +13,11 @@ public class SuplexAttack : ThrowZombieAttack
     /// zombies use 0.2. Any direction other than exactly ±1 gives false.
     /// </summary>
     public override bool isOutSideAttackByEnemy(UnitProxy enemy, float enemyXDirection) {
-        bool flag = ((enemyXDirection == -1f && enemy.position.x >= 0.5f) || (enemyXDirection == 1f && enemy.position.x <= -0.5f));
+        bool isOutside = ((enemyXDirection == -1f && enemy.position.x >= 0.5f) || (enemyXDirection == 1f && enemy.position.x <= -0.5f));
         if (enemy.isBigZombie) {
-            flag = ((enemyXDirection == -1f && enemy.position.x >= 0.2f) || (enemyXDirection == 1f && enemy.position.x <= -0.2f));
+            isOutside = ((enemyXDirection == -1f && enemy.position.x >= 0.2f) || (enemyXDirection == 1f && enemy.position.x <= -0.2f));
         }
-        return flag;
+        return isOutside;
     }
 
     protected override void attackUnit(UnitProxy enemy) {
@@ -32,14 +32,14 @@ public class SuplexAttack : ThrowZombieAttack
         this.sourceUnit.stopAllActions();
         this.sourceUnit.runAttackAnimation(this.animation);
         Vector3 standUpOffset = this.correctEnemyPosition(enemy);
-        // num is the landing distance in enemy widths: 2.5 in the ring, 3 outside. For big zombies
+        // landingWidths is the landing distance in enemy widths: 2.5 in the ring, 3 outside. For big zombies
         // it is 2.5, or 1.8 if isDiedEnemy. With width 0.4, direction +1 and 2.5, the landing x
         // moves by -1.0.
-        float num = (!isOutSideAttackByEnemy) ? 2.5f : 3f;
+        float landingWidths = (!isOutSideAttackByEnemy) ? 2.5f : 3f;
         if (enemy.isBigZombie) {
-            num = ((!this.isDiedEnemy(enemy)) ? 2.5f : 1.8f);
+            landingWidths = ((!this.isDiedEnemy(enemy)) ? 2.5f : 1.8f);
         }
-        standUpOffset.x -= enemy.xDirection * enemy.sizeWidth * num;
+        standUpOffset.x -= enemy.xDirection * enemy.sizeWidth * landingWidths;
         Vector3 enemyPosition = this.correctEnemyPosition(enemy);
 
         if (enemy.isOutOfRing) {
@@ -52,37 +52,37 @@ public class SuplexAttack : ThrowZombieAttack
         if (enemy.isOutOfRing && enemy.isZombie) {
             // For ordinary zombies outside the ring, the grip x is kept at least 0.6 out on the
             // zombie's side. The landing point is then recomputed from the clamped x so it stays
-            // num widths away.
+            // landingWidths widths away.
             enemyPosition.x = ((standUpOffset.x <= 0f) ? Math.Min(enemyPosition.x, -0.6f * enemy.xDirection) : Math.Max(enemyPosition.x, -0.6f * enemy.xDirection));
-            standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * num;
+            standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * landingWidths;
         }
         if (enemy.isOutOfRing && enemy.isBigZombie) {
             // Big zombies that isDiedEnemy flags get an extra half width outside the ring.
-            num += ((!this.isDiedEnemy(enemy)) ? 0f : 0.5f);
+            landingWidths += ((!this.isDiedEnemy(enemy)) ? 0f : 0.5f);
             enemyPosition.x = ((enemyPosition.x <= 0f) ? Math.Min(enemyPosition.x, -0.6f * enemy.xDirection) : Math.Max(enemyPosition.x, -0.6f * enemy.xDirection));
-            standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * num;
+            standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * landingWidths;
         }
 
-        object[] args = new object[] { enemy, standUpOffset, this.isDiedEnemy(enemy) };
-        object[] args2 = new object[] { enemy, enemyPosition, this.isDiedEnemy(enemy) };
+        object[] standUpArgs = new object[] { enemy, standUpOffset, this.isDiedEnemy(enemy) };
+        object[] fallArgs = new object[] { enemy, enemyPosition, this.isDiedEnemy(enemy) };
         // Enemies that isDiedEnemy flags slow to 0.3; the others keep the clip's speed.
         float speed = (!this.isDiedEnemy(enemy)) ? action.speed : 0.3f;
-        object[] args3 = new object[] { action, speed };
-        string text = (!isOutSideAttackByEnemy) ? "onFallDownHead" : "onFallDownHeadOutSideRing";
+        object[] speedArgs = new object[] { action, speed };
+        string fallFunctionName = (!isOutSideAttackByEnemy) ? "onFallDownHead" : "onFallDownHeadOutSideRing";
         // After the grip, wait 0.43 s (0.5 s for big zombies) before the slowdown and fall. Then
         // wait 0.15 s (0.25 s outside the ring) before the landing snap and damage.
-        float d = (!enemy.isBigZombie) ? 0.43f : 0.5f;
-        float d2 = (!enemy.isOutOfRing) ? 0.15f : 0.25f;
+        float fallDelay = (!enemy.isBigZombie) ? 0.43f : 0.5f;
+        float landingDelay = (!enemy.isOutOfRing) ? 0.15f : 0.25f;
         Action[] actions = new Action[] { 
             new MoveAction(0.1f, this.correctEnemyPosition(enemy)), 
-            new TimeAction(d), 
-            new SendMessageAction(this, "onFallSlowSpeed", args3), 
-            new SendMessageAction(this, text, args2), 
-            new TimeAction(d2), 
-            new SendMessageAction(this, "onStandUpFromFront", args), 
+            new TimeAction(fallDelay), 
+            new SendMessageAction(this, "onFallSlowSpeed", speedArgs), 
+            new SendMessageAction(this, fallFunctionName, fallArgs), 
+            new TimeAction(landingDelay), 
+            new SendMessageAction(this, "onStandUpFromFront", standUpArgs), 
             this.setDamageAction(enemy), 
             new ChangeStatusAction(0f, enemy, UnitStatus.kIdle, 0f), 
-            new SendMessageAction(this, "onEnableUnitWithIsDied", args) 
+            new SendMessageAction(this, "onEnableUnitWithIsDied", standUpArgs) 
         };
         enemy.runAction(new Sequence(actions));
     }
@@ -91,17 +91,17 @@ public class SuplexAttack : ThrowZombieAttack
     /// Only enemies flagged as died are moved here; live ones stay in place until
     /// onStandUpFromFront.
     /// </summary>
-    public void onFallDownHead(UnitProxy enemy, Vector3 standUpOffset, bool isDied) {
+    public void onFallDownHead(UnitProxy enemy, Vector3 enemyPosition, bool isDied) {
         if (isDied) {
-            enemy.runAction(new MoveAction(0.1f, standUpOffset));
+            enemy.runAction(new MoveAction(0.1f, enemyPosition));
         }
     }
 
     /// <summary>
-    /// This receives the grip position (args2), whatever the parameter name says.
+    /// This receives the grip position (fallArgs).
     /// </summary>
-    public void onFallDownHeadOutSideRing(UnitProxy enemy, Vector3 standUpOffset, bool isDied) {
-        enemy.runAction(new FallAction(0.2f, standUpOffset));
+    public void onFallDownHeadOutSideRing(UnitProxy enemy, Vector3 enemyPosition, bool isDied) {
+        enemy.runAction(new FallAction(0.2f, enemyPosition));
     }
 
     /// <summary>

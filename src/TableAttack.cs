@@ -39,35 +39,30 @@ public class TableAttack : ThrowZombieAttack
 
 	protected override void attackUnit(UnitProxy enemy) {
 		this.setAttackUnit(enemy, true);
-		float num = (!this.isDiedEnemy(enemy)) ? 1.7f : 1.8f;
+		float nonZombieStandUpX = (!this.isDiedEnemy(enemy)) ? 1.7f : 1.8f;
 		// This vector feeds onStandUp. Non-zombies get x 1.7 (1.8 if isDiedEnemy), zombies get
 		// (1.75, 0.6), and x is mirrored by the attacker's facing.
-		Vector3 vector = (!enemy.isZombie) ? new Vector3(num, 0f, 0f) : new Vector3(1.75f, 0.6f, 0f);
-		vector.x *= this.sourceUnit.xDirection;
-		AnimationAction item = new AnimationAction(this.attackName, 2.5f, 0.5f);
-		enemy.runAnimationAction(item);
+		Vector3 standUpPosition = (!enemy.isZombie) ? new Vector3(nonZombieStandUpX, 0f, 0f) : new Vector3(1.75f, 0.6f, 0f);
+		standUpPosition.x *= this.sourceUnit.xDirection;
+		AnimationAction enemyAnimation = new AnimationAction(this.attackName, 2.5f, 0.5f);
+		enemy.runAnimationAction(enemyAnimation);
 		enemy.isFlying = true;
 		enemy.isOutOfRing = true;
 		this.sourceUnit.isFlying = true;
 		this.sourceUnit.runAttackAnimation(this.animation);
-		Vector3 vector2 = enemy.position;
-		if (enemy.isBigZombie) {
-			vector2.y += 0.1f;
-			vector2.z -= 0.5f;
-		}
 		Vector3 standUpOffset = enemy.position;
 		// The flight target uses an absolute x of 2 (1.8 for zombies) on the attacker's facing
 		// side, with y 0.2 (0.6 for zombies).
 		standUpOffset.x = ((!enemy.isZombie) ? 2f : 1.8f);
 		standUpOffset.x *= this.sourceUnit.xDirection;
 		standUpOffset.y = ((!enemy.isZombie) ? 0.2f : 0.6f);
-		object[] args = new object[] { enemy, vector };
-		GameObject gameObject = GameFacade.instance.factory.createPrefab("elements/table");
-		Vector3 v = standUpOffset;
-		v.y = 0.13f;
+		object[] args = new object[] { enemy, standUpPosition };
+		GameObject table = GameFacade.instance.factory.createPrefab("elements/table");
+		Vector3 tablePosition = standUpOffset;
+		tablePosition.y = 0.13f;
 		// The table sits at y 0.13. For non-zombies it is moved 0.3 back toward x = 0.
-		v.x += ((!enemy.isZombie) ? (-0.3f * MathUtil.sign(standUpOffset.x)) : (-0f * MathUtil.sign(standUpOffset.x)));
-		gameObject.transform.position = v;
+		tablePosition.x += ((!enemy.isZombie) ? (-0.3f * MathUtil.sign(standUpOffset.x)) : (-0f * MathUtil.sign(standUpOffset.x)));
+		table.transform.position = tablePosition;
 		// The last MoveSinAction argument grows with landing height: 0.8 + 0.6 + 0.2 = 1.6 for
 		// zombies, 1.2 otherwise.
 		Action[] actions = new Action[] { 
@@ -83,21 +78,21 @@ public class TableAttack : ThrowZombieAttack
 		enemy.runAction(new Sequence(actions));
 		// The slowdown speed is 0.2 for non-zombies and 1 for zombies, plus 0.3 for big zombies
 		// that isDiedEnemy flags.
-		float num2 = (!enemy.isZombie) ? 0.2f : 1f;
-		num2 += ((!enemy.isBigZombie || !this.isDiedEnemy(enemy)) ? 0f : 0.3f);
-		float d = (!enemy.isZombie) ? 0.82f : 0.81f;
-		object[] speedArgs = new object[] { item, num2 };
-		object[] brakeArgs = new object[] { gameObject };
+		float slowSpeed = (!enemy.isZombie) ? 0.2f : 1f;
+		slowSpeed += ((!enemy.isBigZombie || !this.isDiedEnemy(enemy)) ? 0f : 0.3f);
+		float breakDelay = (!enemy.isZombie) ? 0.82f : 0.81f;
+		object[] speedArgs = new object[] { enemyAnimation, slowSpeed };
+		object[] brakeArgs = new object[] { table };
 		// The table timeline slows the clip at 1.4 s and breaks the table at 2.21 s (2.22 s for
 		// non-zombies). It fades 0.7 s later over 0.5 s, then the table is destroyed.
 		Action[] actions2 = new Action[] { 
 			new TimeAction(1.4f), 
 			new SendMessageAction(this, "onFallSlowSpeed", speedArgs), 
-			new TimeAction(d), 
+			new TimeAction(breakDelay), 
 			new SendMessageAction(this, "brokeTable", brakeArgs), 
 			new TimeAction(0.7f), 
-			new TargetAction(new FadeOut(0.5f), gameObject), 
-			new DestroyObjectAction(gameObject) 
+			new TargetAction(new FadeOut(0.5f), table), 
+			new DestroyObjectAction(table) 
 		};
 		GameFacade.instance.actionController.runActionWithNoneTarget(new Sequence(actions2));
 		GameFacade.instance.cameraZoomOut(4f, 1.5f);
@@ -122,7 +117,7 @@ public class TableAttack : ThrowZombieAttack
 	}
 
 	protected override float sizeWidthByEnemy(UnitProxy enemy) {
-		float num = (!enemy.isZombie) ? 1f : 1.3f;
-		return enemy.sizeWidth * num;
+		float widthK = (!enemy.isZombie) ? 1f : 1.3f;
+		return enemy.sizeWidth * widthK;
 	}
 }

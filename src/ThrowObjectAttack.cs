@@ -12,13 +12,13 @@ public class ThrowObjectAttack : BaseAttack
 	/// prefab flies and spins for 0.3 s, then plays the sound and is destroyed.
 	/// </summary>
 	public virtual void createThrowObject(Vector3 targetPosition) {
-		GameObject gameObject = GameObjectUtils.recursiveChildByName(this.sourceUnit.transform.gameObject, this.elementName, false);
-		gameObject.SetActive(false);
-		GameObject throwObject = GameFacade.instance.factory.createPrefab("elements/" + this.metadata.buttonName.ToLower(), gameObject.transform);
+		GameObject heldObject = GameObjectUtils.recursiveChildByName(this.sourceUnit.transform.gameObject, this.elementName, false);
+		heldObject.SetActive(false);
+		GameObject throwObject = GameFacade.instance.factory.createPrefab("elements/" + this.metadata.buttonName.ToLower(), heldObject.transform);
 		object[] args = new object[] { throwObject };
 		// The spin sign follows the attacker's localScale.x so it turns with the facing.
-		Action[] items = new Action[] { new MoveSinAction(0.3f, targetPosition, 0.2f, 0.2f), new RotateByAction(0.3f, new Vector3(0f, 0f, (float)(1 * MathUtil.sign(this.sourceUnit.transform.localScale.x)))) };
-		Action[] actions = new Action[] { new Spawn(items), new SendMessageAction(this, "destroyThrowObject", args) };
+		Action[] flightActions = new Action[] { new MoveSinAction(0.3f, targetPosition, 0.2f, 0.2f), new RotateByAction(0.3f, new Vector3(0f, 0f, MathUtil.sign(this.sourceUnit.transform.localScale.x))) };
+		Action[] actions = new Action[] { new Spawn(flightActions), new SendMessageAction(this, "destroyThrowObject", args) };
 		GameFacade.instance.actionController.runAction(new Sequence(actions), throwObject);
 	}
 
@@ -37,36 +37,36 @@ public class ThrowObjectAttack : BaseAttack
 	}
 
 	protected override void attackUnit(UnitProxy enemy) {
-		GameObject gameObject = GameObjectUtils.recursiveChildByName(this.sourceUnit.transform.gameObject, this.elementName, true);
-		gameObject.SetActive(true);
+		GameObject heldObject = GameObjectUtils.recursiveChildByName(this.sourceUnit.transform.gameObject, this.elementName, true);
+		heldObject.SetActive(true);
 		this.sourceUnit.runAttackAnimation(this.animation);
 		this.setAttackUnit(enemy, true);
-		float num = enemy.animationUnit.animation[enemy.metadata.standUpAnimation.name].length;
+		float standUpDuration = enemy.animationUnit.animation[enemy.metadata.standUpAnimation.name].length;
 		// Damage waits 0.3 s longer than the launch, matching the 0.3 s flight, so the hit lands
 		// on arrival.
-		Action[] actions = new Action[] { new TimeAction(this.animationDuration * this.metadata.attackTime + 0.3f), this.setDamageAction(enemy), this.bloodWithHitAttackAnimation(enemy), new ChangeStatusAction(0f, enemy, UnitStatus.kFall, 0.5f), new ChangeStatusAction(num, enemy, UnitStatus.kStandUp, 0f), new ChangeStatusAction(0f, enemy, UnitStatus.kIdle, 0f) };
+		Action[] actions = new Action[] { new TimeAction(this.animationDuration * this.metadata.attackTime + 0.3f), this.setDamageAction(enemy), this.bloodWithHitAttackAnimation(enemy), new ChangeStatusAction(0f, enemy, UnitStatus.kFall, 0.5f), new ChangeStatusAction(standUpDuration, enemy, UnitStatus.kStandUp, 0f), new ChangeStatusAction(0f, enemy, UnitStatus.kIdle, 0f) };
 		enemy.runAnimationAction(new Sequence(actions));
 		// The head position is captured at attack start, not at launch.
 		object[] args = new object[] { this.enemyHeadPosition(enemy) };
-		Action[] items = new Action[] { new TimeAction(this.animationDuration * this.metadata.attackTime), new SendMessageAction(this, "createThrowObject", args) };
-		enemy.runAction(new Sequence(items));
+		Action[] launchActions = new Action[] { new TimeAction(this.animationDuration * this.metadata.attackTime), new SendMessageAction(this, "createThrowObject", args) };
+		enemy.runAction(new Sequence(launchActions));
 	}
 
 	/// <summary>
 	/// Looks for HeadTop, then BoneHEad, and returns null if neither exists.
 	/// </summary>
 	protected Transform enemyHeadByEnemy(UnitProxy enemy) {
-		GameObject gameObject = GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "HeadTop", true);
-		gameObject = ((gameObject != null) ? gameObject : GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "BoneHEad", true));
-		return (gameObject != null) ? gameObject.transform : null;
+		GameObject head = GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "HeadTop", true);
+		head = ((head != null) ? head : GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "BoneHEad", true));
+		return (head != null) ? head.transform : null;
 	}
 
 	/// <summary>
 	/// Looks for HeadMain, then BoneHEad, and falls back to the unit's position.
 	/// </summary>
 	protected Vector3 enemyHeadPosition(UnitProxy enemy) {
-		GameObject gameObject = GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "HeadMain", true);
-		gameObject = ((gameObject != null) ? gameObject : GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "BoneHEad", true));
-		return (gameObject != null) ? gameObject.transform.position : enemy.position;
+		GameObject head = GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "HeadMain", true);
+		head = ((head != null) ? head : GameObjectUtils.recursiveChildByName(enemy.transform.gameObject, "BoneHEad", true));
+		return (head != null) ? head.transform.position : enemy.position;
 	}
 }

@@ -199,7 +199,7 @@ public class TutorialController: IDealloc
 
 		arrow.transform.position = arrowPosition;
 		// A negative x offset flips the arrow by setting its Y scale to -1.
-		GameObjectUtils.setYScale(arrow, (float)MathUtil.sign(offsetXK));
+		GameObjectUtils.setYScale(arrow, MathUtil.sign(offsetXK));
 	}
 
 	public void update()
@@ -257,9 +257,9 @@ public class TutorialController: IDealloc
 		if(!isShowedTutorial && isEnabledRopeAttack &&
            verifOnPlayerNearRopes() && showTutorial(Tutorials.tutorial5)){
       // Right of centre uses rope buttons 2 and 3, left of centre uses 0 and 1.
-      var cellNum = MathUtil.sign(GameFacade.instance.player.position.x) >= 0 ? 2 : 0;
-			this.placeArrowAbove(GameFacade.instance.view.attackPanelController.ropeButtons[cellNum], 0.2f, "arrowLeft");
-			this.placeArrowLeft(GameFacade.instance.view.attackPanelController.ropeButtons[cellNum+1],-0.2f * MathUtil.sign(GameFacade.instance.player.position.x), -0.05f, "arrowUp");
+      var ropeButtonIndex = MathUtil.sign(GameFacade.instance.player.position.x) >= 0 ? 2 : 0;
+			this.placeArrowAbove(GameFacade.instance.view.attackPanelController.ropeButtons[ropeButtonIndex], 0.2f, "arrowLeft");
+			this.placeArrowLeft(GameFacade.instance.view.attackPanelController.ropeButtons[ropeButtonIndex+1],-0.2f * MathUtil.sign(GameFacade.instance.player.position.x), -0.05f, "arrowUp");
 		}
 	}
 	

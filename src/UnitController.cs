@@ -26,7 +26,7 @@ public class UnitController: IDealloc
             return;
         }
         if(attackedUnit.isPlayer){
-          attackedUnit.runAction(new ColoredMaterialAction(.5f, (Color)GameConstants.kPlayerMaterialColor, Color.red, GameFacade.instance.view.playerMaterial));
+          attackedUnit.runAction(new ColoredMaterialAction(.5f, GameConstants.kPlayerMaterialColor, Color.red, GameFacade.instance.view.playerMaterial));
           GameFacade.soundController.playGameSound(ArrayUtils.rndObjectInArray(GameConstants.kWrestlerHitSounds) as string, 2.0f);
             GameFacade.instance.achivementsController.fireDamageWrestler();
         }

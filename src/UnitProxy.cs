@@ -447,10 +447,10 @@ public class UnitProxy : IDealloc,IUnit
 	public void addCommand (BaseCommand command)
 	{
 		// Units without a handler ignore commands, and the command is left without a unit.
-		CommandHandlerBehaviour hundler 	= _unit.GetComponent<CommandHandlerBehaviour>();
-		if(null == hundler) return;
+		CommandHandlerBehaviour handler 	= _unit.GetComponent<CommandHandlerBehaviour>();
+		if(null == handler) return;
 		command.unit 						= this;
-		hundler.addCommand (command);
+		handler.addCommand (command);
 	}
 	private void changeAnimation ()
 	{
