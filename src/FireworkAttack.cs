@@ -11,7 +11,7 @@ public class FireworkAttack: ImmediatelyAttack
 	/// <summary>
 	/// префаб набора фейерверков
 	/// </summary>
-    private GameObject _fireworksPrefab;
+    private GameObject _fireworks;
     
     public FireworkAttack(UnitProxy sourceUnit, AttackMetadata metadata) : base(sourceUnit, metadata){}
     
@@ -22,7 +22,7 @@ public class FireworkAttack: ImmediatelyAttack
     {
         // Only drops the reference. Immortality and isBusy are cleared only in
         // onDeactivateFireworks.
-        _fireworksPrefab = null;
+        _fireworks = null;
         
         base.dealloc();
     }
@@ -32,10 +32,10 @@ public class FireworkAttack: ImmediatelyAttack
     /// </summary>
     public void createSmoke()
     {
-        var obj = GameFacade.instance.factory.createPrefab("effects/smokes");
+        var smoke = GameFacade.instance.factory.createPrefab("effects/smokes");
         // Each smoke lives 1 s and is destroyed by an action running on the smoke itself.
-        Action[] actions = { new TimeAction(1f) ,new DestroyObjectAction(obj)};
-        GameFacade.instance.actionController.runAction(new Sequence(actions), obj);
+        Action[] actions = { new TimeAction(1f) ,new DestroyObjectAction(smoke)};
+        GameFacade.instance.actionController.runAction(new Sequence(actions), smoke);
 	}
 	
     
@@ -53,8 +53,8 @@ public class FireworkAttack: ImmediatelyAttack
         
 		// удаляем всех зомби
         GameFacade.instance.unitController.destroyAllZombies(); 
-        _fireworksPrefab = GameFacade.instance.factory.createPrefab("effects/fireworksPrefab"); //создаем фейерверки
-        _fireworksPrefab.transform.position = Vector3.zero;
+        _fireworks = GameFacade.instance.factory.createPrefab("effects/fireworksPrefab"); //создаем фейерверки
+        _fireworks.transform.position = Vector3.zero;
         GameFacade.soundController.playGameSound(soundName, 2f); //играем звук запуска фейерверков
 		
         // The waits between the five smoke and flash pairs are 0.6, 0.7, 0.7 and 0.7 s, plus
@@ -74,7 +74,7 @@ public class FireworkAttack: ImmediatelyAttack
         // Runs on the camera effects object, independent of the source unit.
         GameFacade.instance.actionController.runAction(new Sequence(actions), GameFacade.instance.view.camEffects);
         // через 8 секунд завершаем фейерверк
-        Action[] onstageBackToIdle = { new TimeAction(0.5f),
+        Action[] deactivateActions = { new TimeAction(0.5f),
 											new TimeAction(7f),
 											new TimeAction(0.5f), 
 											new SendMessageAction(this,"onDeactivateFireworks", null)
@@ -82,7 +82,7 @@ public class FireworkAttack: ImmediatelyAttack
         
         // Runs on the source unit, so deactivation depends on that unit's action runner finishing
         // the sequence.
-        sourceUnit.runAction(new Sequence(onstageBackToIdle));
+        sourceUnit.runAction(new Sequence(deactivateActions));
         
         GameFacade.instance.cameraZoomOut(4f, 1.3f);
 
@@ -93,12 +93,12 @@ public class FireworkAttack: ImmediatelyAttack
     /// </summary>
     public void createFirework()
     {
-        var obj = GameFacade.instance.factory.createPrefab("effects/fireworkPrefab");
-        var position = obj.transform.position;
+        var firework = GameFacade.instance.factory.createPrefab("effects/fireworkPrefab");
+        var position = firework.transform.position;
         // Random spread from -5 to 5 in x and -2 to 3 in y.
         position.x = MathUtil.random(-5, 5);
         position.y = MathUtil.random(-2, 3);
-        obj.transform.position = position;
+        firework.transform.position = position;
     }
     
     /// <summary>
@@ -109,7 +109,7 @@ public class FireworkAttack: ImmediatelyAttack
         sourceUnit.isImmortal = false;  // удаляем бессмертие ГГ
         GameFacade.instance.isBusy = false; // снимаем занятость игры
 		
-        Object.Destroy(_fireworksPrefab); // удаляем фейерверки
-        _fireworksPrefab = null;        
+        Object.Destroy(_fireworks); // удаляем фейерверки
+        _fireworks = null;        
     }
 }

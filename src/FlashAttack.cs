@@ -73,22 +73,22 @@ public class FlashAttack : ImmediatelyAttack
     /// </summary>
     private void createFlash()
     {
-        GameObject obj = GameFacade.instance.factory.createPrefab("effects/flashLightPrefab");
-        Vector3 position = obj.transform.position;
+        GameObject flash = GameFacade.instance.factory.createPrefab("effects/flashLightPrefab");
+        Vector3 position = flash.transform.position;
         // Flashes are placed in a band 1.32 either side of centre, between heights 5.37 and 6.
         position.x = MathUtil.random(-1.32f, 1.32f);
         position.y = MathUtil.random(5.37f, 6f);
-        obj.transform.position = position;
+        flash.transform.position = position;
         // A random horizontal flip varies the flash sprite.
-        GameObjectUtils.setXScale(obj, MathUtil.randomSign);
+        GameObjectUtils.setXScale(flash, MathUtil.randomSign);
         
         Color[] colors = {Color.blue, Color.white, Color.yellow, Color.green, Color.red}; //новый список цветов
 		
-        SpriteUtils.setColor (obj, (Color)ArrayUtils.rndObjectInArray(colors)); // ставим случайный цвет
+        SpriteUtils.setColor (flash, (Color)ArrayUtils.rndObjectInArray(colors)); // ставим случайный цвет
         // Lifetime is 0–0.3 s, so a flash may be destroyed almost at once.
         Action[] actions = { new TimeAction(MathUtil.random(0f, 0.3f)), //рандомно время жизни 
-								   new DestroyObjectAction(obj)
+								   new DestroyObjectAction(flash)
 								 };
-        GameFacade.instance.actionController.runAction (new Sequence(actions), obj);
+        GameFacade.instance.actionController.runAction (new Sequence(actions), flash);
     }
 }

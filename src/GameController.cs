@@ -30,7 +30,7 @@ public class GameController : SceneSwitcher
 	
     private bool _isTest = false;
 	
-    private int _time = 0;
+    private int _frameCount = 0;
 
     public override void onInitialized()
     {
@@ -85,7 +85,7 @@ public class GameController : SceneSwitcher
 		GetComponent<GameVariables>().model = _model;
         
         // sub
-        GameFacade.alertButtonClicked += new System.Action<string>(alertButtonClickedEvent);
+        GameFacade.alertButtonClicked += alertButtonClickedEvent;
     }
 	
     /// <summary>
@@ -142,7 +142,7 @@ public class GameController : SceneSwitcher
 	    
     public override void dealloc()
     {
-        GameFacade.alertButtonClicked -= new System.Action<string>(alertButtonClickedEvent);
+        GameFacade.alertButtonClicked -= alertButtonClickedEvent;
         
         _view.dealloc();
         _view = null;
@@ -247,17 +247,17 @@ public class GameController : SceneSwitcher
         achivementsController.fireMissAction();
     }
 	    
-    public void alertButtonClickedEvent(string positiveButton)
+    public void alertButtonClickedEvent(string buttonTitle)
     {
 		// OK opens the full-version store page. YES executes the action stored by onQuitClick or
 		// onRetryClick.
-		if (positiveButton == GameConstants.BUTTON_OK)
+		if (buttonTitle == GameConstants.BUTTON_OK)
 		{
 			Application.OpenURL(GameConstants.kGooglePlayFullversionUrl);
 			return;
 		}
 		
-        if (positiveButton == GameConstants.BUTTON_YES)
+        if (buttonTitle == GameConstants.BUTTON_YES)
         {
             EtceteraActions action = _model.etceteraAction;
             // Cleared before acting, so a later YES with no pending action does nothing.
@@ -361,12 +361,12 @@ public class GameController : SceneSwitcher
         
         List<Action> actions = new List<Action>();
         
-        GameObject[] bloodProgressBar = GameObjectUtils.recursiveChildsContainsName(view.wrestlerDeathAnimation, GameConstants.kBloodTag, true);
-        foreach (GameObject go in bloodProgressBar)
+        GameObject[] bloodParts = GameObjectUtils.recursiveChildsContainsName(view.wrestlerDeathAnimation, GameConstants.kBloodTag, true);
+        foreach (GameObject go in bloodParts)
         {
-            actions.Add(new TargetAction(new FadeOut(0.5f), go) as Action);
+            actions.Add(new TargetAction(new FadeOut(0.5f), go));
         }
-        actions.Add(new TargetAction(new FadeOut(0.5f), view.bloodBackground) as Action);
+        actions.Add(new TargetAction(new FadeOut(0.5f), view.bloodBackground));
         
         GameObject blackScreen = GameFacade.instance.factory.createPrefab("deathScene/blackScreen");
         GameObjectUtils.setAlpha(blackScreen, 0f);
@@ -629,7 +629,7 @@ public class GameController : SceneSwitcher
         
         // Sets _isTest once, after at least 2 units exist and four more frames have passed.
         // Nothing else happens here.
-        if (_isTest || _model.units.Count < 2 || _time++ < 3)
+        if (_isTest || _model.units.Count < 2 || _frameCount++ < 3)
         {
             return;
         }

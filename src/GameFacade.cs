@@ -140,7 +140,7 @@ public class GameFacade : IDealloc
 	{
 		// Any orthographic size other than exactly 0.8 counts as zoomed out; the comparison is
 		// exact, so a camera left at 0.8001 after a tween still reads as zoomed out.
-		get { return _view.camMain.camera.orthographicSize != 0.8f; }
+		get { return _view.camMain.camera.orthographicSize != GameConstants.kMinCameraOrthographicSize; }
 	}
 
 	public GameObject camera

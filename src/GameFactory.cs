@@ -327,17 +327,17 @@ public class GameFactory : IDealloc
     {
         // Chunk pieces that have a renderer lose their collider and rigidbody, so the parked
         // zombie carries no physics.
-        GameObject[] piceses = zombie.recursiveChildsContainsName("chunk", true);
+        GameObject[] chunks = zombie.recursiveChildsContainsName("chunk", true);
         {
-            foreach (GameObject pice in piceses)
+            foreach (GameObject chunk in chunks)
             {
-                if (null == pice.renderer)
+                if (null == chunk.renderer)
                 {            
                     continue;
                 }
 
-                UnityEngine.Object.Destroy(pice.collider);
-                UnityEngine.Object.Destroy(pice.rigidbody);
+                UnityEngine.Object.Destroy(chunk.collider);
+                UnityEngine.Object.Destroy(chunk.rigidbody);
             }
         }            
 
@@ -780,8 +780,8 @@ public class GameFactory : IDealloc
 
         // The mini-game material gets the same player texture, so both views show the selected
         // character.
-        Material material2 = ((Material)Resources.Load("materials/AtlasWrestlerMiniGame"));
-        material2.mainTexture = this.playerTexture;
+        Material miniGameMaterial = ((Material)Resources.Load("materials/AtlasWrestlerMiniGame"));
+        miniGameMaterial.mainTexture = this.playerTexture;
 
         this.player.metadata = GameFacade.instance.model.unitMetadataByName(GameConstants.kPlayerTag);
         this.addAttacksToUnit(this.player);
@@ -822,7 +822,7 @@ public class GameFactory : IDealloc
             return;
         }
 
-        string chankName = "chunks/chunks";
+        string chunkName = "chunks/chunks";
         string teethName = "chunks/teeth";
 
         // A zombie kill throws 5 chunk bursts and any other kill throws 15.
@@ -830,7 +830,7 @@ public class GameFactory : IDealloc
 
         for (int i = 0; i < count; i++)
         {
-            effect = this.generateBloodEffect(chankName + MathUtil.random(1, 5), enemyHeadPosition, rotation);
+            effect = this.generateBloodEffect(chunkName + MathUtil.random(1, 5), enemyHeadPosition, rotation);
             effect.particleSystem.gravityModifier = 0.27f;
             effect.particleSystem.startLifetime = 1.2f;
         }
@@ -959,7 +959,7 @@ public class GameFactory : IDealloc
             return;
         }
         
-        string chankName = "chunks/chunks";
+        string chunkName = "chunks/chunks";
         string teethName = "chunks/teeth";
 
         for (int i = 1; i < 6; i++)
@@ -968,7 +968,7 @@ public class GameFactory : IDealloc
             {
                 continue;
             }
-            this.generateBloodEffect(chankName + i, position, rotation);
+            this.generateBloodEffect(chunkName + i, position, rotation);
         }
         for (int i = 1; i < 3; i++)
         {

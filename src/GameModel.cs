@@ -108,8 +108,7 @@ public class GameModel : IDealloc
         _units.Add(_player);
         // Iterates over a copy because a unit's dealloc may remove it from _units, which would
         // break a foreach over the live list.
-        UnitProxy[] units = new UnitProxy[_units.Count];
-        Array.Copy(_units.ToArray(), units, _units.Count);
+        UnitProxy[] units = _units.ToArray();
         foreach (UnitProxy unit in units)
         {
             // Units already marked dead are skipped, not deallocated a second time.

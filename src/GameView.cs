@@ -130,8 +130,8 @@ public class GameView : BaseBehaviour
         // Example: time 125.7 gives minutes 2 and seconds 5, shown as "2:05".
         int minutes = (int)System.Math.Floor(model.time / 60);
         int seconds = (int)(model.time - minutes * 60);
-        string t = (seconds < 10) ? "0" : string.Empty;
-        GameObjectUtils.setText(lblTimer, minutes + ":" + t + seconds);
+        string pad = (seconds < 10) ? "0" : string.Empty;
+        GameObjectUtils.setText(lblTimer, minutes + ":" + pad + seconds);
     }   
 
     public void updatePositions()
@@ -183,23 +183,23 @@ public class GameView : BaseBehaviour
     {
         set
         {
-            GameObject godTitle = GameObjectUtils.recursiveChildByName(gameoverWindow, "lblWrestlerName", true);
-            if (null == godTitle)
+            GameObject gameOverTitle = GameObjectUtils.recursiveChildByName(gameoverWindow, "lblWrestlerName", true);
+            if (null == gameOverTitle)
             {
                 return;
             }
-            GameObjectUtils.setText(godTitle, value);
+            GameObjectUtils.setText(gameOverTitle, value);
             // A BoxCollider is added only to read the text's bounds; each set adds another one.
-            BoxCollider godTitleCollider = (BoxCollider)godTitle.AddComponent(typeof(BoxCollider));    
+            BoxCollider gameOverTitleCollider = (BoxCollider)gameOverTitle.AddComponent(typeof(BoxCollider));    
 
             // The decorations either side are placed 0.1 outside the title's left and right edges,
             // taken from the collider's center and size.
-            Vector3 bounds = godTitleCollider.center - godTitleCollider.size * 0.5f;                                      
+            Vector3 bounds = gameOverTitleCollider.center - gameOverTitleCollider.size * 0.5f;                                      
             const float kOffset = 0.1f;
             bounds.x -= kOffset;
             GameObjectUtils.setXPosition(GameObjectUtils.recursiveChildByName(gameoverWindow, "startLeft", true), bounds.x);
             
-            bounds = godTitleCollider.center + godTitleCollider.size * 0.5f;
+            bounds = gameOverTitleCollider.center + gameOverTitleCollider.size * 0.5f;
             bounds.x += kOffset;
             GameObjectUtils.setXPosition(GameObjectUtils.recursiveChildByName(gameoverWindow, "startRight", true), bounds.x);
         }
@@ -312,8 +312,8 @@ public class GameView : BaseBehaviour
         GameFacade.instance.actionController.runAction(new Sequence(seq), placard);
         if (null != line)
         {
-            Action[] seq2 = new Action[] { new TimeAction(kTime * 0.5f), new ScaleXAction(0.3f, false) };
-            GameFacade.instance.actionController.runAction(new Sequence(seq2), line);
+            Action[] lineActions = new Action[] { new TimeAction(kTime * 0.5f), new ScaleXAction(0.3f, false) };
+            GameFacade.instance.actionController.runAction(new Sequence(lineActions), line);
         }
     }
 

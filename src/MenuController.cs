@@ -89,9 +89,9 @@ public class MenuController : SceneSwitcher {
 	//  EVENTS
 	//--------------------------------------
 	
-	public void alertButtonClickedEvent(string positiveButton) {
+	public void alertButtonClickedEvent(string buttonTitle) {
 		// Any answer other than "Yes" to the quit prompt leaves the game running.
-		if (positiveButton == GameConstants.BUTTON_YES) {
+		if (buttonTitle == GameConstants.BUTTON_YES) {
 			try {
 				Application.Quit();
 			}

@@ -73,8 +73,8 @@ public class SelectCharactersController : SceneSwitcher
 	//  EVENTS
 	//--------------------------------------
 	
-	public void alertButtonClickedEvent(string positiveButton) {
-		if (positiveButton == "OK") {
+	public void alertButtonClickedEvent(string buttonTitle) {
+		if (buttonTitle == "OK") {
 			Application.OpenURL(GameConstants.kGooglePlayFullversionUrl);
 		}
 	}
