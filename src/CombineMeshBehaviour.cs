@@ -14,7 +14,7 @@ public class CombineMeshBehaviour : BaseBehaviour {
 		for(var i = 0; i < filters.Length; i++){
 			
 			// Only the first child's material is kept for the whole combined mesh.
-			material = null == material ? (filters[i].GetComponent<MeshRenderer>() as MeshRenderer).material : material;
+			material = null == material ? filters[i].GetComponent<MeshRenderer>().material : material;
 			combine[i].mesh = ((MeshFilter)filters[i]).sharedMesh;
 			// Matrices are taken into this transform's space, where the new child sits.
 			combine[i].transform = transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;

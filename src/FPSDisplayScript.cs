@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class FPSDisplayScript : MonoBehaviour
 {
-    float timeA;
+    float windowStartTime;
     public int fps;
     public int lastFPS;
     private int minFPS;
@@ -17,7 +17,7 @@ public class FPSDisplayScript : MonoBehaviour
 
     void Start()
     {
-        timeA = Time.timeSinceLevelLoad;
+        windowStartTime = Time.timeSinceLevelLoad;
         // The negative start skips the first three windows, so the minimum ignores frame rates
         // while the level loads.
         minFPS = -3;
@@ -25,7 +25,7 @@ public class FPSDisplayScript : MonoBehaviour
 
     void Update()
     {
-        if (Time.timeSinceLevelLoad - timeA <= 1)
+        if (Time.timeSinceLevelLoad - windowStartTime <= 1)
         {
             fps++;
         }
@@ -36,7 +36,7 @@ public class FPSDisplayScript : MonoBehaviour
             minFPS = minFPS == 0 ? lastFPS : minFPS;
             minFPS = minFPS < 0 ? minFPS + 1 : Math.Min(minFPS, lastFPS);
 
-            timeA = Time.timeSinceLevelLoad;
+            windowStartTime = Time.timeSinceLevelLoad;
             fps = 0;
         }
     }

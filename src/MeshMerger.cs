@@ -108,10 +108,10 @@ public class MeshMerger : MonoBehaviour
         mesh.triangles = triangles;
         mesh.bindposes = bindPoses;
 
-        SkinnedMeshRenderer renderer1 = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+        SkinnedMeshRenderer skinnedRenderer = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
 
-        renderer1.sharedMesh = mesh;
-        renderer1.bones = bones;
+        skinnedRenderer.sharedMesh = mesh;
+        skinnedRenderer.bones = bones;
 
         gameObject.renderer.material = material;
     }

@@ -9,8 +9,8 @@ public class MoveSinAction : MoveAction
     private float _ascent;
     private float _descent;
 
-    public MoveSinAction(float duration, Vector3 endRotate, float ascent, float descent)
-        : base(duration, endRotate)
+    public MoveSinAction(float duration, Vector3 endMove, float ascent, float descent)
+        : base(duration, endMove)
     {
         _ascent = ascent;
         _descent = descent;

@@ -85,8 +85,8 @@ public class NormalizePositionBehaviour : MonoBehaviour
         int height = Math.Min(Screen.width, Screen.height);
         // In portrait the offset is scaled by the aspect ratio, for example 1.5 on a 640 by 960
         // screen.
-        float f = Screen.height > Screen.width ? (float)width / (float)height : 1f;
-        guiText.pixelOffset = new Vector2(width * _percentX * f, height * _percentY * f);
+        float aspectScale = Screen.height > Screen.width ? (float)width / (float)height : 1f;
+        guiText.pixelOffset = new Vector2(width * _percentX * aspectScale, height * _percentY * aspectScale);
 
         return true;
     }

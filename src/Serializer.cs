@@ -32,9 +32,7 @@ public class Serializer
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        object obj = (object)binForm.Deserialize(memStream);
-
-        return obj;
+        return binForm.Deserialize(memStream);
     }
 
     public static byte[] serializeObject(object objectToSerialize)
@@ -55,8 +53,7 @@ public class Serializer
 
     public static object deserializeObject(object objValue)
     {
-        byte[] bytes = (byte[])objValue;
-        return byteArrayToObject(bytes);
+        return byteArrayToObject((byte[])objValue);
     }
 
     public static byte[] serializeVector3(Vector3 vector)

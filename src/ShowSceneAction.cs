@@ -13,7 +13,7 @@ public class ShowSceneAction : TimeAction
 
 	protected float _orthographicSize = 2.1f;
 
-	protected virtual int k
+	protected virtual int direction
 	{
 		get
 		{
@@ -72,26 +72,26 @@ public class ShowSceneAction : TimeAction
 		UnityEngine.Camera camera = mainCamera;
 		_speed += 0.1f;
 		_speed = Math.Min(_speed, 10f);
-		// k is -1 here, so each step shrinks the size by 5.1 to 10 units; at 450 and max speed it
+		// direction is -1 here, so each step shrinks the size by 5.1 to 10 units; at 450 and max speed it
 		// takes roughly 44 steps to reach the floor.
-		camera.orthographicSize += _speed * (float)k;
+		camera.orthographicSize += _speed * direction;
 		// Clamping to the stored size makes the exact equality test in isDone reachable.
 		camera.orthographicSize = Math.Max(_orthographicSize, camera.orthographicSize);
 		if (useRotate)
 		{
-			camera.transform.Rotate(new Vector3(0f, 0f, 10 * k));
+			camera.transform.Rotate(new Vector3(0f, 0f, 10 * direction));
 		}
 	}
 
 	public override bool isDone()
 	{
 		// Finishes on either the time limit or the zoom reaching its floor, whichever comes first.
-		bool flag = base.isDone() || mainCamera.orthographicSize == _orthographicSize;
-		if (flag)
+		bool isFinished = base.isDone() || mainCamera.orthographicSize == _orthographicSize;
+		if (isFinished)
 		{
 			stop();
 		}
-		return flag;
+		return isFinished;
 	}
 
 	public override void stop()

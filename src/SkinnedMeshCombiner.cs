@@ -27,14 +27,14 @@ public class SkinnedMeshCombiner : MonoBehaviour
             var boneweight = smr.sharedMesh.boneWeights;
             
             foreach(var bw in boneweight) {
-                var bw1 = bw;
+                var offsetWeight = bw;
                 // Bone indices are offset by the bones of the renderers already merged, matching
                 // the concatenated boneList.
-                bw1.boneIndex0 += boneCount;
-                bw1.boneIndex1 += boneCount;
-                bw1.boneIndex2 += boneCount;
-                bw1.boneIndex3 += boneCount;
-                bwList.Add( bw1 );
+                offsetWeight.boneIndex0 += boneCount;
+                offsetWeight.boneIndex1 += boneCount;
+                offsetWeight.boneIndex2 += boneCount;
+                offsetWeight.boneIndex3 += boneCount;
+                bwList.Add( offsetWeight );
             }
             
             boneCount += smr.bones.Length;
@@ -64,14 +64,14 @@ public class SkinnedMeshCombiner : MonoBehaviour
             bindPoseList.Add( boneList[i].worldToLocalMatrix );
         }
 
-        var smr2 = gameObject.AddComponent<SkinnedMeshRenderer>();
-        smr2.sharedMesh = new Mesh();
+        var combinedRenderer = gameObject.AddComponent<SkinnedMeshRenderer>();
+        combinedRenderer.sharedMesh = new Mesh();
         // The second true keeps each source transform applied when merging.
-        smr2.sharedMesh.CombineMeshes( ciList.ToArray() , true , true );
-        smr2.sharedMaterial = material;
-        smr2.bones = boneList.ToArray();
-        smr2.sharedMesh.boneWeights = bwList.ToArray();
-        smr2.sharedMesh.bindposes = bindPoseList.ToArray();
-        smr2.sharedMesh.RecalculateBounds();
+        combinedRenderer.sharedMesh.CombineMeshes( ciList.ToArray() , true , true );
+        combinedRenderer.sharedMaterial = material;
+        combinedRenderer.bones = boneList.ToArray();
+        combinedRenderer.sharedMesh.boneWeights = bwList.ToArray();
+        combinedRenderer.sharedMesh.bindposes = bindPoseList.ToArray();
+        combinedRenderer.sharedMesh.RecalculateBounds();
     }
 }

@@ -33,16 +33,16 @@ public class SpriteCollectionSwitcher : MonoBehaviour
             pathResolution = CorrectionDeviceResolution(pathResolution);
             // The path is built from the name, the resolution class and Data/data, for example
             // Atlasses/Board@640Data/data.
-            string boardPath = "Atlasses/" + CollectionName + pathResolution + "Data/data";
+            string collectionPath = "Atlasses/" + CollectionName + pathResolution + "Data/data";
 
-            tk2dSpriteCollectionData spriteCollection = (tk2dSpriteCollectionData)Resources.Load(boardPath, typeof(tk2dSpriteCollectionData));
+            tk2dSpriteCollectionData spriteCollection = (tk2dSpriteCollectionData)Resources.Load(collectionPath, typeof(tk2dSpriteCollectionData));
 
             if (spriteCollection == null)
             {
                 // The fallback goes through the same correction, so it loads @640 unless the
                 // sprite is a background.
-                boardPath = "Atlasses/" + CollectionName + CorrectionDeviceResolution("@768") + "Data/data";
-                spriteCollection = (tk2dSpriteCollectionData)Resources.Load(boardPath, typeof(tk2dSpriteCollectionData));
+                collectionPath = "Atlasses/" + CollectionName + CorrectionDeviceResolution("@768") + "Data/data";
+                spriteCollection = (tk2dSpriteCollectionData)Resources.Load(collectionPath, typeof(tk2dSpriteCollectionData));
                 // When the fallback is missing too the method returns before setting the flag, so
                 // Start tries again on a later call.
                 if (spriteCollection == null)

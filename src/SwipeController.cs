@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class SwipeController : TouchController {
 	private Vector3 _touchPosition;
-	private Vector2 _lastTouchPosition;
+	private Vector2 _touchStartPosition;
 	private bool _isTouched;
 	private bool _isUsedSwipe;
 	private bool _isSwiped;
@@ -16,7 +16,7 @@ public class SwipeController : TouchController {
 
 	public SwipeController(Camera camera, Rect touchzone, float maxSwipeOffset = 200) : base(camera) {
 		touchZone = touchzone;
-		_lastTouchPosition = Vector3.zero;
+		_touchStartPosition = Vector3.zero;
 		_touchPosition = Vector3.zero;
 		_maxSwipeOffset = maxSwipeOffset;
 		_isSwiped = false;
@@ -29,7 +29,7 @@ public class SwipeController : TouchController {
 
 	public void reset() {
 		_touchPosition = Vector3.zero;
-		_lastTouchPosition = Vector3.zero;
+		_touchStartPosition = Vector3.zero;
 		_swipeDirection = Vector2.zero;
 		_isTouched = false;
 		_isUsedSwipe = false;
@@ -51,7 +51,7 @@ public class SwipeController : TouchController {
 		
 		_touchPosition = touchPosition;	
 		// Largest single-axis distance from the touch-down point, compared against the threshold.
-		float offset = Math.Max(Math.Abs(_touchPosition.x - _lastTouchPosition.x), Math.Abs(_lastTouchPosition.y - _touchPosition.y));
+		float offset = Math.Max(Math.Abs(_touchPosition.x - _touchStartPosition.x), Math.Abs(_touchStartPosition.y - _touchPosition.y));
 		_swipeDirection = Vector2.zero;
 		
 		bool isSwipeOccurs = Math.Abs(offset) > _maxSwipeOffset;
@@ -59,7 +59,7 @@ public class SwipeController : TouchController {
 		// A new touch resets the origin and allows another swipe.
 		if (isTouched && !_isTouched) {
 			_isUsedSwipe = false;
-			_lastTouchPosition = _touchPosition;
+			_touchStartPosition = _touchPosition;
 		}
 
 		// Needs _isTouched from the previous frame, so a swipe is never reported in the frame the
@@ -67,10 +67,10 @@ public class SwipeController : TouchController {
 		_isSwiped = isSwipeOccurs && isTouched && _isTouched && !_isUsedSwipe;
 		if (_isSwiped) {			
 			_isUsedSwipe = true;
-			_swipeDirection.x = _touchPosition.x - _lastTouchPosition.x;
+			_swipeDirection.x = _touchPosition.x - _touchStartPosition.x;
 			// y is taken as last minus current, so the sign is opposite to x's; for example, the
 			// touch moving from (0,0) to (5,30) gives (0,-1).
-			_swipeDirection.y = _lastTouchPosition.y - _touchPosition.y;
+			_swipeDirection.y = _touchStartPosition.y - _touchPosition.y;
 			
 			// When both axes move the same distance, the vertical axis wins.
 			if (Math.Abs(_swipeDirection.x) > Math.Abs(_swipeDirection.y)) {

@@ -10,12 +10,12 @@ public class VectorAction : ActionInterval
     protected Vector3 _offset;
     protected Vector3 _end;
 
-    public VectorAction(float duration, Vector3 endRotate)
+    public VectorAction(float duration, Vector3 endValue)
         : base(duration)
     {
         // The absolute end value is kept apart, so each start measures the offset from its own
         // start value.
-        _end = endRotate;
+        _end = endValue;
     }
 
     public override void dealloc()

@@ -52,26 +52,26 @@ public class VectorUtils {
 	/// </summary>
 	public static Vector2 parseVector2( string strVector ) {
 		strVector = prepareStringForVector ( strVector );
-		string[] array = strVector.Split(new char[1] {
+		string[] parts = strVector.Split(new char[1] {
 			','
 		});
-		if (array.Length < 2) {
+		if (parts.Length < 2) {
 			return new Vector2();
 		}
 		// Read with the invariant culture, so a comma-decimal locale reads "1.5" the same way.
-		return new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
+		return new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture));
 		
 	}
 	
 	public static Vector3 parseVector3( string strVector ) {
 		strVector = prepareStringForVector ( strVector );
-		string[] array = strVector.Split(new char[1] {
+		string[] parts = strVector.Split(new char[1] {
 			','
 		});
-		if (array.Length < 3) {
+		if (parts.Length < 3) {
 			return new Vector3();
 		}
-		return new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture));
+		return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
 		
 	}
 	
@@ -83,15 +83,15 @@ public class VectorUtils {
 	/// </summary>
 	public static Vector3 tryToParseVector3(string strVector) {
 		strVector = prepareStringForVector ( strVector );
-		string[] array = strVector.Split(new char[1] {
+		string[] parts = strVector.Split(new char[1] {
 			','
 		});
-		if (array.Length < 2) {
+		if (parts.Length < 2) {
 			return (new Vector3());
 		}
-		if (array.Length < 3) {
-			return (new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), 0f));
+		if (parts.Length < 3) {
+			return (new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), 0f));
 		}
-		return (new Vector3(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture), float.Parse(array[2], CultureInfo.InvariantCulture)));
+		return (new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture)));
 	}
 }

@@ -104,8 +104,8 @@ public abstract class PhysicUtils {
 		return _instance.aAddOffsetToVector(vector,x,y);
 	}
 	
-	public static Vector2 lerp(Vector2 vector, float dp) {
-		return _instance.aLerp(vector, dp);
+	public static Vector2 clampMagnitude(Vector2 vector, float maxLength) {
+		return _instance.aClampMagnitude(vector, maxLength);
 	}
 	
 	public static Vector3 projection(Vector2 vector1, Vector2 vector2, Vector3 point) {
@@ -151,11 +151,11 @@ public abstract class PhysicUtils {
 	}
 	
 	/// <summary>
-	/// ClampMagnitude only shortens; a vector already shorter than dp is returned unchanged, and a
-	/// negative dp gives zero.
+	/// ClampMagnitude only shortens; a vector already shorter than maxLength is returned unchanged, and a
+	/// negative maxLength gives zero.
 	/// </summary>
-	public Vector2 aLerp(Vector2 vector, float dp) {
-		return Vector2.ClampMagnitude(vector, dp);
+	public Vector2 aClampMagnitude(Vector2 vector, float maxLength) {
+		return Vector2.ClampMagnitude(vector, maxLength);
 	}
 	
 	/// <summary>
@@ -178,17 +178,17 @@ public abstract class PhysicUtils {
 		var v01 = aVector2(result.start1, result.start2);
 		var n = new Vector2(-v01.y, v01.x);
 		
-		var leftTime = Vector2.Dot(v0, v01);
+		var alongDot = Vector2.Dot(v0, v01);
 		
 		// Keeps only non-positive values, so ClampMagnitude below always returns zero for this
 		// part; only the sideways part affects the result.
-		leftTime = Math.Min(0, leftTime);
+		alongDot = Math.Min(0, alongDot);
 		
-		var hitVector = Vector2.ClampMagnitude(v01, leftTime);
+		var hitVector = Vector2.ClampMagnitude(v01, alongDot);
 		
-		var rightTime = Vector2.Dot(v0, n);
+		var acrossDot = Vector2.Dot(v0, n);
 		
-		hitVector += Vector2.ClampMagnitude(n, rightTime);
+		hitVector += Vector2.ClampMagnitude(n, acrossDot);
 		
 		result.end1 = aVector3(hitVector) + result.start1;
 		
@@ -257,7 +257,7 @@ public class PhysicXYUtils: PhysicUtils {
 		// The distance along the move to the point nearest circle 2.
 		float dp = aDot(v01, aNormalize(v0));
 		
-		Vector2 projectionOfCollider = aLerp(v0, dp);
+		Vector2 projectionOfCollider = aClampMagnitude(v0, dp);
 		
 		Vector3 point = new Vector3(projectionOfCollider.x,projectionOfCollider.y,0) + collider.start1;
 		

@@ -34,7 +34,7 @@ namespace UnityEngine
     {
         static Touch[] _touches = new Touch[0], _nextTouches = new Touch[0];
         static Vector3 _mousePosition, _nextMousePosition;
-        static bool _mouse, _lastMouse, _nextMouse;
+        static bool _mouseDown, _lastMouseDown, _nextMouseDown;
         static HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _lastKeys = new HashSet<KeyCode>(), _nextKeys = new HashSet<KeyCode>();
 
         //----- set by the host, read from the next frame on
@@ -46,7 +46,7 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position, bool down)
         {
             _nextMousePosition = position;
-            _nextMouse = down;
+            _nextMouseDown = down;
         }
 
         // The key is down for the next frame only.
@@ -58,8 +58,8 @@ namespace UnityEngine
         {
             _touches = _nextTouches;
             _nextTouches = new Touch[0];
-            _lastMouse = _mouse;
-            _mouse = _nextMouse;
+            _lastMouseDown = _mouseDown;
+            _mouseDown = _nextMouseDown;
             _mousePosition = _nextMousePosition;
             _lastKeys = _keys;
             _keys = _nextKeys;
@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             _touches = _nextTouches = new Touch[0];
             _mousePosition = _nextMousePosition = Vector3.zero;
-            _mouse = _lastMouse = _nextMouse = false;
+            _mouseDown = _lastMouseDown = _nextMouseDown = false;
             _keys = new HashSet<KeyCode>();
             _lastKeys = new HashSet<KeyCode>();
             _nextKeys = new HashSet<KeyCode>();
@@ -84,9 +84,9 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return _touches[index]; }
 
         public static Vector3 mousePosition { get { return _mousePosition; } }
-        public static bool GetMouseButton(int button) { return button == 0 && _mouse; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && _mouse && !_lastMouse; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !_mouse && _lastMouse; }
+        public static bool GetMouseButton(int button) { return button == 0 && _mouseDown; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown && !_lastMouseDown; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && !_mouseDown && _lastMouseDown; }
 
         public static bool GetKey(KeyCode key) { return _keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _keys.Contains(key); }
