@@ -137,13 +137,13 @@ public class AchivementsController : IDealloc {
         onKilledZombie(type);
     }
 
-    public void fireUnsuccessfulMiniGame(Vector2 pose) {
+    public void fireUnsuccessfulMiniGame(Vector2 swipeDirection) {
 
         if (onUnsuccessfulMiniGame == null) {
             return;
         }
 
-        onUnsuccessfulMiniGame(pose);
+        onUnsuccessfulMiniGame(swipeDirection);
     }
 
     public void fireSuccessefulMiniGame() {

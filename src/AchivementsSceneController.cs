@@ -97,8 +97,8 @@ public class AchivementsSceneController : SceneSwitcher
         GameObject description = GameObjectUtils.recursiveChildByName(cell, "lblDescription", true);
         // The wrap width shrinks as the text scale grows: scale 1.5 gives 40 characters per line.
         float maxCharLen = 60f * (1f / GameFactory.textMeshScale);
-        string[] desriptionlines = StringUtils.splitStringByMaxChars(achievement.description, (int)maxCharLen);
-        GameObjectUtils.setText(description, string.Join("\n", desriptionlines));
+        string[] descriptionLines = StringUtils.splitStringByMaxChars(achievement.description, (int)maxCharLen);
+        GameObjectUtils.setText(description, string.Join("\n", descriptionLines));
         GameObjectUtils.setActive(description, false);
         // Achievements where isClosed is false are drawn at half alpha.
         if (!achievement.isClosed)

@@ -8,17 +8,17 @@ using System;
 /// </summary>
 public class AudienceBehaviour: BaseBehaviour {
 	
-	private HashSet<String> _unicalKeysMap;
+	private HashSet<String> _usedPositionKeys;
 	
 	public override void Start () {
-		_unicalKeysMap = new HashSet<string>();
+		_usedPositionKeys = new HashSet<string>();
 		initAudience();
 		base.Start();
 	}
 	
 	public override void dealloc () {
-		_unicalKeysMap.Clear();
-		_unicalKeysMap = null;
+		_usedPositionKeys.Clear();
+		_usedPositionKeys = null;
 		base.dealloc ();
 	}
 	
@@ -46,11 +46,11 @@ public class AudienceBehaviour: BaseBehaviour {
         var fakeAudience = GameFacade.instance.model.fakeAudience;
         // Target count per group, 50 on weak CPUs and 100 otherwise, split over two rows.
         // Duplicate positions are skipped, so fewer may appear.
-        var maxNumberSpectatord = GameFacade.instance.factory.isWeakCpu ? 50 : 100;
-        var numAried = 2;
-        for (int i = 0; i < numAried; ++i)
+        var maxSpectatorsCount = GameFacade.instance.factory.isWeakCpu ? 50 : 100;
+        var rowsCount = 2;
+        for (int i = 0; i < rowsCount; ++i)
         {
-            for (int j = 0; j < maxNumberSpectatord / (float)numAried; ++j)
+            for (int j = 0; j < maxSpectatorsCount / (float)rowsCount; ++j)
             {
                 spectatorSprite = (string)ListUtils.randomObjectWithProbabilityTableFromList(spritesList, probabilities);
                 // Background rows sit at heights 0.5 and 0.38.
@@ -58,9 +58,9 @@ public class AudienceBehaviour: BaseBehaviour {
             }
         }
 
-        for (int j = 0; j < numAried; ++j)
+        for (int j = 0; j < rowsCount; ++j)
         {
-            for (int i = 0; i < maxNumberSpectatord / (float)numAried; ++i)
+            for (int i = 0; i < maxSpectatorsCount / (float)rowsCount; ++i)
             {
                 spectatorSprite = (string)ListUtils.randomObjectWithProbabilityTableFromList(spritesList, probabilities);
                 // Foreground rows sit at depths -4 and -3.6.
@@ -81,8 +81,8 @@ public class AudienceBehaviour: BaseBehaviour {
     {
 	
 		x = roundValue(x);
-		if(_unicalKeysMap.Contains(x+"_"+y)) return;
-		_unicalKeysMap.Add(x+"_"+y);
+		if(_usedPositionKeys.Contains(x+"_"+y)) return;
+		_usedPositionKeys.Add(x+"_"+y);
 		
 		GameObject spectator = GameFacade.instance.factory.createPrefab("audience/zritel");
         NGUIUtils.setSpriteByName(spectator, spectatorSprite);

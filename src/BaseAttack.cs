@@ -280,26 +280,25 @@ public class BaseAttack : IDealloc
 	public void onSplashBlood(UnitProxy enemy, bool isDied = true)
 	{
 		Vector3 position = enemyHeadPositionByEnemy(enemy.animationUnit.transform);
-		Vector3 zero = Vector3.zero;
+		Vector3 rotation = Vector3.zero;
 		// Effect tilts -45 degrees when the attacker faces -x, otherwise -135, so the splash
 		// sprays away from the attacker.
-		zero.x = ((!((double)sourceUnit.xDirection == -1.0)) ? (-135) : (-45));
-		zero.y = -90f;
-		GameFacade.instance.factory.generateChunkEffect(position, zero, enemy.isZombie, isDied);
+		rotation.x = (sourceUnit.xDirection == -1f) ? -45 : -135;
+		rotation.y = -90f;
+		GameFacade.instance.factory.generateChunkEffect(position, rotation, enemy.isZombie, isDied);
 	}
 
 	public virtual Vector3 enemyHeadPositionByEnemy(Transform enemy)
 	{
-		GameObject gameObject = null;
-		string[] array = headNames;
+		GameObject head = null;
 		// The first name found wins; later names are searched only if earlier ones are missing.
-		foreach (string name in array)
+		foreach (string name in headNames)
 		{
-			gameObject = ((!(null != gameObject)) ? GameObjectUtils.recursiveChildByName(enemy.gameObject, name, true) : gameObject);
+			head = (null == head) ? GameObjectUtils.recursiveChildByName(enemy.gameObject, name, true) : head;
 		}
 		// Falls back to the enemy root when no head bone exists.
-		gameObject = ((!(null != gameObject)) ? enemy.gameObject : gameObject);
-		return gameObject.transform.position;
+		head = (null == head) ? enemy.gameObject : head;
+		return head.transform.position;
 	}
 
 	protected void setAttackUnit(UnitProxy enemy, bool isOppositeDirection = true)
@@ -308,7 +307,7 @@ public class BaseAttack : IDealloc
 		// Attacker turns toward the enemy; the victim faces back by default, or the same way when
 		// isOppositeDirection is false.
 		sourceUnit.xDirection = enemy.position.x - sourceUnit.position.x;
-		enemy.xDirection = ((!isOppositeDirection) ? sourceUnit.xDirection : (0f - sourceUnit.xDirection));
+		enemy.xDirection = ((!isOppositeDirection) ? sourceUnit.xDirection : -sourceUnit.xDirection);
 	}
 
 	protected virtual void attackUnit(UnitProxy enemy)
@@ -323,8 +322,7 @@ public class BaseAttack : IDealloc
 
 	protected Action setDamageAction(UnitProxy enemy)
 	{
-		object[] parameters = new object[1] { enemy };
-		return new SendMessageAction(this, "damagedUnit", parameters);
+		return new SendMessageAction(this, "damagedUnit", new object[1] { enemy });
 	}
 
 	public virtual void damagedUnit(UnitProxy enemy)
@@ -340,9 +338,7 @@ public class BaseAttack : IDealloc
 
 	protected void stopAnimatedActions(UnitProxy unit)
 	{
-		Action[] actionsByTarget = GameFacade.instance.actionController.getActionsByTarget(unit.transform.gameObject);
-		Action[] array = actionsByTarget;
-		foreach (Action action in array)
+		foreach (Action action in GameFacade.instance.actionController.getActionsByTarget(unit.transform.gameObject))
 		{
 			if (action is AnimationAction || action is CrossFadeAnimation)
 			{
@@ -363,29 +359,29 @@ public class BaseAttack : IDealloc
 
 	protected virtual Vector3 correctEnemyPosition(UnitProxy enemy)
 	{
-		Vector3 vector = sourceUnit.position;
+		Vector3 position = sourceUnit.position;
 		// Places the enemy one enemy width from the attacker on the side it faces.
-		vector.x -= sizeWidthByEnemy(enemy) * MathUtil.sign(0f - sourceUnit.xDirection);
-		return vector;
+		position.x -= sizeWidthByEnemy(enemy) * MathUtil.sign(-sourceUnit.xDirection);
+		return position;
 	}
 
 	private bool isUnitAttackEnemy(UnitProxy sourceUnit, UnitProxy enemy)
 	{
-		Vector3 vector = sourceUnit.transform.position - enemy.transform.position;
+		Vector3 offset = sourceUnit.transform.position - enemy.transform.position;
 		// Turns the attacker when its scale sign disagrees with the offset sign.
-		if (Math.Sign(vector.x) != Math.Sign(sourceUnit.transform.localScale.x))
+		if (Math.Sign(offset.x) != Math.Sign(sourceUnit.transform.localScale.x))
 		{
-			sourceUnit.xDirection = vector.x;
+			sourceUnit.xDirection = offset.x;
 		}
 		// Zombies use attackDistance1, others attackDistance2; x bounds horizontal reach, y bounds
 		// depth along z.
-		float num = (enemy.isZombie ? attackDistance1.x : attackDistance2.x);
-		float num2 = (enemy.isZombie ? attackDistance1.y : attackDistance2.y);
-		if (Mathf.Abs(vector.x) > num)
+		float maxXDistance = (enemy.isZombie ? attackDistance1.x : attackDistance2.x);
+		float maxZDistance = (enemy.isZombie ? attackDistance1.y : attackDistance2.y);
+		if (Mathf.Abs(offset.x) > maxXDistance)
 		{
 			return false;
 		}
-		if (Mathf.Abs(vector.z) > num2)
+		if (Mathf.Abs(offset.z) > maxZDistance)
 		{
 			return false;
 		}

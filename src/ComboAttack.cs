@@ -52,25 +52,25 @@ public class ComboAttack : ImmediatelyAttack
         var bgShader = Shader.Find("My/BackgroundGrayscaleShader");
         // Walks every GameObject in the scene on each call.
         var allObjects = (GameObject [])Object.FindSceneObjectsOfType(typeof(GameObject));
-        foreach (var iobj in allObjects) {
+        foreach (var sceneObject in allObjects) {
             // Player layers are skipped so the player stays in colour. Objects without a renderer,
             // material or shader cannot be reshaded.
-            if (iobj.layer == GameConstants.PLAYER_LAYER || iobj.layer == GameConstants.PLAYER_WITHOUT_COLLISIONS_LAYER ||
-                iobj.renderer == null || iobj.renderer.material == null || iobj.renderer.material.shader == null) {
+            if (sceneObject.layer == GameConstants.PLAYER_LAYER || sceneObject.layer == GameConstants.PLAYER_WITHOUT_COLLISIONS_LAYER ||
+                sceneObject.renderer == null || sceneObject.renderer.material == null || sceneObject.renderer.material.shader == null) {
                 continue;
             }
             
-            if(iobj.layer == GameConstants.UNITS_LAYER) {
-                iobj.renderer.material.shader = unitShader; 
-            } else if(iobj.layer == GameConstants.AUDIENCE_LAYER) {
-                iobj.renderer.material.shader = coloredShader; 
+            if(sceneObject.layer == GameConstants.UNITS_LAYER) {
+                sceneObject.renderer.material.shader = unitShader; 
+            } else if(sceneObject.layer == GameConstants.AUDIENCE_LAYER) {
+                sceneObject.renderer.material.shader = coloredShader; 
                 // Audience is tinted an even dark grey through the coloured shader instead of a
                 // grayscale one.
-                iobj.renderer.material.color = new Color(0.25490198f, 0.25490198f, 0.25490198f, 1);
-            } else if(iobj.layer == GameConstants.GAME_LAYER && iobj.renderer.material.shader.name == "My/ColoredUnlit") {
-                iobj.renderer.material.shader = unitShader;
-            } else if(iobj.renderer.material.shader.name == "Mobile/Background") {
-                iobj.renderer.material.shader = bgShader;
+                sceneObject.renderer.material.color = new Color(0.25490198f, 0.25490198f, 0.25490198f, 1);
+            } else if(sceneObject.layer == GameConstants.GAME_LAYER && sceneObject.renderer.material.shader.name == "My/ColoredUnlit") {
+                sceneObject.renderer.material.shader = unitShader;
+            } else if(sceneObject.renderer.material.shader.name == "Mobile/Background") {
+                sceneObject.renderer.material.shader = bgShader;
             }
         }
     }
@@ -86,20 +86,20 @@ public class ComboAttack : ImmediatelyAttack
         var mobileBg = Shader.Find("Mobile/Background");
         
         var allObjects = (GameObject [])Object.FindSceneObjectsOfType(typeof(GameObject));
-        foreach (var iobj in allObjects) {
-            if (iobj.layer == GameConstants.PLAYER_LAYER || iobj.layer == GameConstants.PLAYER_WITHOUT_COLLISIONS_LAYER ||
-                iobj.renderer == null || iobj.renderer.material == null || iobj.renderer.material.shader == null) {
+        foreach (var sceneObject in allObjects) {
+            if (sceneObject.layer == GameConstants.PLAYER_LAYER || sceneObject.layer == GameConstants.PLAYER_WITHOUT_COLLISIONS_LAYER ||
+                sceneObject.renderer == null || sceneObject.renderer.material == null || sceneObject.renderer.material.shader == null) {
                 continue;
             }
             
-            if(iobj.layer == GameConstants.UNITS_LAYER) {
-                iobj.renderer.material.shader = unitShader; 
-            } else if(iobj.layer == GameConstants.AUDIENCE_LAYER) {
-                iobj.renderer.material.shader = guiShader; 
-            } else if(iobj.layer == GameConstants.GAME_LAYER && iobj.renderer.material.shader.name == "My/UnlitGrayscaleShader") {
-                iobj.renderer.material.shader = coloredShader;
-            } else if(iobj.renderer.material.shader.name == "My/BackgroundGrayscaleShader") {
-                iobj.renderer.material.shader = mobileBg;
+            if(sceneObject.layer == GameConstants.UNITS_LAYER) {
+                sceneObject.renderer.material.shader = unitShader; 
+            } else if(sceneObject.layer == GameConstants.AUDIENCE_LAYER) {
+                sceneObject.renderer.material.shader = guiShader; 
+            } else if(sceneObject.layer == GameConstants.GAME_LAYER && sceneObject.renderer.material.shader.name == "My/UnlitGrayscaleShader") {
+                sceneObject.renderer.material.shader = coloredShader;
+            } else if(sceneObject.renderer.material.shader.name == "My/BackgroundGrayscaleShader") {
+                sceneObject.renderer.material.shader = mobileBg;
             }
         }
     }

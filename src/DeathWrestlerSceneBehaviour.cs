@@ -53,7 +53,7 @@ public class DeathWrestlerSceneBehaviour : MonoBehaviour {
         cameraAnimation.Play(TURN_TO_ZOMBIE_FRAME + currentFrame);
         bloodAnimation.Play("TurnToZombieFrame" + currentFrame);
         // The final segment turns the player green and shows the blood.
-        if(currentFrame == 4) {
+        if(currentFrame == framesAmount) {
 			GameFacade.instance.factory.setGreenPlayerTexture();
 			blood.SetActive(true);
 		}

@@ -297,7 +297,7 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		
 		_zombies.Clear();
 		GameObject zombie;
-		for(int i = 0; i < 10; ++i)
+		for(int i = 0; i < GameConstants.kMaxSlotsForZombies; ++i)
 		{
 			zombie = factory.createPrefab("units/zombie");
 			zombie.transform.parent = parent;
@@ -313,7 +313,7 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		}
 		
 		_bigZombies.Clear();
-		for(int i = 0; i < 10; ++i)
+		for(int i = 0; i < GameConstants.kMaxSlotsForZombies; ++i)
 		{
 			zombie = factory.createPrefab("units/bigZombie");
 			zombie.transform.parent = parent;
@@ -351,8 +351,8 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		// Sets how many spectators turn per tick so the whole crowd has turned within about
 		// audienceTurnIntoZombieTime. Example: 100 spectators, frequency 0.5, time 10 gives 5 per
 		// tick, and never fewer than 1, so a small crowd still turns.
-		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
-		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
+		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt(_audienceMetadata.audience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
+		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt(_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceTurnIntoZombieFrequency / _audienceMetadata.audienceTurnIntoZombieTime));
 		// Model lists are emptied here and refilled with the zombies as they appear.
 		GameFacade.instance.model.audience.Clear();
 		GameFacade.instance.model.fakeAudience.Clear();
@@ -368,12 +368,12 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		if(0 == audience.Count) { return; }
 		int index = MathUtil.random(0, audience.Count - 1);
 
-		GameObject object_ = audience[index];
+		GameObject spectator = audience[index];
 
 		string spriteName = (string)ArrayUtils.rndObjectInArray(GameConstants.kZombieAudienceNames);
 		// Fake spectators are reskinned in place; real ones are cloned so the original can fade
 		// out beneath the new one.
-		GameObject zombie = isFake ? object_ : (GameObject)(GameObject.Instantiate (object_));
+		GameObject zombie = isFake ? spectator : (GameObject)(GameObject.Instantiate (spectator));
 		zombie.name = spriteName
 ;
 		modelAudience.Add(zombie);
@@ -381,7 +381,7 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		
 		if(isFake)
 		{
-			NGUIUtils.setSpriteByName(object_, spriteName);
+			NGUIUtils.setSpriteByName(spectator, spriteName);
 			return;
 		}
 
@@ -389,20 +389,19 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		NGUIUtils.setSpriteByName(zombie, spriteName);
 		GameObjectUtils.setAlpha(zombie, 0);
 
-		var position = object_.transform.position;
-		zombie.transform.position = position;
-		zombie.transform.localScale = object_.transform.localScale;
-		zombie.GetComponent<UIWidget>().depth = object_.GetComponent<UIWidget>().depth;
+		zombie.transform.position = spectator.transform.position;
+		zombie.transform.localScale = spectator.transform.localScale;
+		zombie.GetComponent<UIWidget>().depth = spectator.GetComponent<UIWidget>().depth;
 
 		ActionController.instance.runAction(
 			new Sequence
 			(
 				new Spawn
 				(
-					new TargetAction(new FadeOut(_audienceMetadata.audienceTurnIntoZombieFrequency), object_)
+					new TargetAction(new FadeOut(_audienceMetadata.audienceTurnIntoZombieFrequency), spectator)
 					, new FadeIn(_audienceMetadata.audienceTurnIntoZombieFrequency, 1)
 				)
-				, new DestroyObjectAction(object_)
+				, new DestroyObjectAction(spectator)
 			)
 			, zombie
 		);
@@ -442,8 +441,8 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 		GameFacade.instance.model.audience.Clear();
 		GameFacade.instance.model.fakeAudience.Clear();
 		_audienceMetadata.state = GenerationAudienceState.kLeaveTribune;
-		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.audience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
-		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt((float)_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
+		_audienceMetadata.calculatedValue = Math.Max(1, Mathf.RoundToInt(_audienceMetadata.audience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
+		_audienceMetadata.fakeCalculatedValue = Math.Max(1, Mathf.RoundToInt(_audienceMetadata.fakeAudience.Count * _audienceMetadata.audienceLeaveTribuneFrequency / _audienceMetadata.audienceLeaveTribuneTime));
 
 		return true;
 	}
@@ -503,23 +502,23 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 
 	private bool initModelLeaveTribuneZombie(int index)
 	{
-		GameObject object_ = _audienceMetadata.audience[index];
+		GameObject spectator = _audienceMetadata.audience[index];
 		GameObject zombie = emptyZombieInList(_zombies);
 		// With no free pool zombie the spectator stays queued and is tried again next tick.
 		if(null == zombie) { return false; }
 		
 		_audienceMetadata.audience.RemoveAt(index);
 		
-		GameObject tModel = GameObjectUtils.firstChildInObject(GameObjectUtils.firstChildInObject(zombie));
+		GameObject zombieModel = GameObjectUtils.firstChildInObject(GameObjectUtils.firstChildInObject(zombie));
 
 		zombie.transform.parent = null;
 		zombie.collider.isTrigger = true;
 		zombie.rigidbody.isKinematic = true;
-		GameObjectUtils.setShader(tModel, Shader.Find("My/ColoredUnlit"));
+		GameObjectUtils.setShader(zombieModel, Shader.Find("My/ColoredUnlit"));
 		GameObjectUtils.setActiveRecursevly(zombie, true);
-		GameObjectUtils.setAlpha(tModel, 1);
+		GameObjectUtils.setAlpha(zombieModel, 1);
 		
-		Vector3 position = object_.transform.position;
+		Vector3 position = spectator.transform.position;
         // Lowers the 3D model to match where the sprite stood.
         position.y -= 0.24f;
         zombie.transform.position = position;
@@ -535,7 +534,7 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 			new Sequence
 			(
 				new TimeAction(MathUtil.random(0f, 1f)),
-				new TargetAction(new PlayAnimationAction(GameConstants.kZombieMoveAnimationName), tModel),
+				new TargetAction(new PlayAnimationAction(GameConstants.kZombieMoveAnimationName), zombieModel),
 				new MoveAction(Math.Abs(zombie.transform.position.x - desiredPosition.x) / _audienceMetadata.audienceLeaveTribuneSpeed, desiredPosition),
 				new SendMessageAction(GameFacade.instance, "putEnemyToZombiesSLot", zombie)
 			), zombie
@@ -543,27 +542,27 @@ public class EnemyGeneratorBehaviour : BaseBehaviour
 
 		GameObjectUtils.setIsStatisRecursevly (zombie.transform, true);
 
-		GameObject.Destroy(object_);
+		GameObject.Destroy(spectator);
 		return true;
 	}
 
 	private bool initSpriteLeaveTribuneZombie(int index)
 	{
-		GameObject object_ = _audienceMetadata.audience[index];
+		GameObject spectator = _audienceMetadata.audience[index];
 		_audienceMetadata.audience.RemoveAt(index);
 		
-		Vector3 desiredPosition = object_.transform.position;
-		desiredPosition.x = GameConstants.kAudienceXPosition * MathUtil.sign(object_.transform.position.x);
+		Vector3 desiredPosition = spectator.transform.position;
+		desiredPosition.x = GameConstants.kAudienceXPosition * MathUtil.sign(spectator.transform.position.x);
 		
-		GameObjectUtils.setXScale(object_, Math.Abs(object_.transform.localScale.x) * MathUtil.sign(object_.transform.position.x - desiredPosition.x));
+		GameObjectUtils.setXScale(spectator, Math.Abs(spectator.transform.localScale.x) * MathUtil.sign(spectator.transform.position.x - desiredPosition.x));
 
 		ActionController.instance.runAction(
 			new Sequence
 			(
 				new TimeAction(MathUtil.random(0f, 1f))
-				, new MoveAction(Math.Abs(object_.transform.position.x - desiredPosition.x) / _audienceMetadata.audienceLeaveTribuneSpeed, desiredPosition)
-				, new DestroyObjectAction(object_)
-			), object_
+				, new MoveAction(Math.Abs(spectator.transform.position.x - desiredPosition.x) / _audienceMetadata.audienceLeaveTribuneSpeed, desiredPosition)
+				, new DestroyObjectAction(spectator)
+			), spectator
 		);
 
 		return true;
