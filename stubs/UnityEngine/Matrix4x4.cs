@@ -97,13 +97,13 @@ namespace UnityEngine
             {
                 System.Numerics.Matrix4x4 n = new System.Numerics.Matrix4x4(
                     m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33);
-                System.Numerics.Matrix4x4 i;
-                if (!System.Numerics.Matrix4x4.Invert(n, out i)) return zero;
+                System.Numerics.Matrix4x4 inverted;
+                if (!System.Numerics.Matrix4x4.Invert(n, out inverted)) return zero;
                 Matrix4x4 r = new Matrix4x4();
-                r.m00 = i.M11; r.m01 = i.M12; r.m02 = i.M13; r.m03 = i.M14;
-                r.m10 = i.M21; r.m11 = i.M22; r.m12 = i.M23; r.m13 = i.M24;
-                r.m20 = i.M31; r.m21 = i.M32; r.m22 = i.M33; r.m23 = i.M34;
-                r.m30 = i.M41; r.m31 = i.M42; r.m32 = i.M43; r.m33 = i.M44;
+                r.m00 = inverted.M11; r.m01 = inverted.M12; r.m02 = inverted.M13; r.m03 = inverted.M14;
+                r.m10 = inverted.M21; r.m11 = inverted.M22; r.m12 = inverted.M23; r.m13 = inverted.M24;
+                r.m20 = inverted.M31; r.m21 = inverted.M32; r.m22 = inverted.M33; r.m23 = inverted.M34;
+                r.m30 = inverted.M41; r.m31 = inverted.M42; r.m32 = inverted.M43; r.m33 = inverted.M44;
                 return r;
             }
         }

@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var routine = Engine.Invoke(this, methodName, value, out bool found) as IEnumerator;
+            var routine = Engine.Invoke(this, methodName, value, out _) as IEnumerator;
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");

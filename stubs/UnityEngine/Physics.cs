@@ -199,8 +199,7 @@ namespace UnityEngine
 
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
-            RaycastHit hitInfo;
-            return Linecast(start, end, out hitInfo, layerMask);
+            return Linecast(start, end, out _, layerMask);
         }
 
         private static List<T> live<T>() where T : Component
