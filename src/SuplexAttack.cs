@@ -52,7 +52,7 @@ public class SuplexAttack : ThrowZombieAttack
         if (enemy.isOutOfRing && enemy.isZombie) {
             // For ordinary zombies outside the ring, the grip x is kept at least 0.6 out on the
             // zombie's side. The landing point is then recomputed from the clamped x so it stays
-            // landingWidths widths away.
+            // landingWidths enemy widths away.
             enemyPosition.x = ((standUpOffset.x <= 0f) ? Math.Min(enemyPosition.x, -0.6f * enemy.xDirection) : Math.Max(enemyPosition.x, -0.6f * enemy.xDirection));
             standUpOffset.x = enemyPosition.x - enemy.xDirection * enemy.sizeWidth * landingWidths;
         }
