@@ -254,8 +254,10 @@ public class PhysicXYUtils: PhysicUtils {
 		var v0 = aVector2(collider.start1, collider.end1);
 		var v01 = aVector2(collider.start1, collider.start2);
 		
+		var v0n = aNormalize(v0);
+		
 		// The distance along the move to the point nearest circle 2.
-		float dp = aDot(v01, aNormalize(v0));
+		float dp = aDot(v01, v0n);
 		
 		Vector2 projectionOfCollider = aClampMagnitude(v0, dp);
 		
@@ -270,8 +272,6 @@ public class PhysicXYUtils: PhysicUtils {
 		var l2 = (sumRadius * sumRadius) - squareLength;
 		
 		if (l2 > 0) {
-			var v0n = aNormalize(v0);
-			
 			var d = (float)Math.Sqrt(l2);
 			var newPoint = new Vector2(point.x - (d * v0n.x), point.y - (d * v0n.y));
 			
